@@ -197,7 +197,7 @@ namespace CrossbarChallenge
         {
             // A lift is only allowed on a settled, free ball, and never while a lift is already
             // pending.
-            if (isActiveBallInPosition && ActiveBall.KickType == KickType.Free && !isLiftKicking)
+            if (isActiveBallInPosition && ActiveBall.KickType == KickType.None && !isLiftKicking)
             {
                 isLiftKicking = true;
                 skeletonAnimation.state.SetAnimation(0, "kick1", false);
@@ -258,7 +258,7 @@ namespace CrossbarChallenge
 
                 // A ball on the ground (less than 5 units up) that is still free gets a ground
                 // kick, which lands 0.2 s into kick2.
-                if (ballHeight < 5 && ActiveBall.KickType == KickType.Free)
+                if (ballHeight < 5 && ActiveBall.KickType == KickType.None)
                 {
                     skeletonAnimation.state.SetAnimation(0, "kick2", false);
                     skeletonAnimation.state.AddAnimation(0, "idle3", true, 0f);

@@ -131,6 +131,7 @@ namespace CrossbarChallenge
             OnSetTrail();
         }
 
+        [ListenTo(typeof(SetTrail))]
         public void OnSetTrail()
         {
             // The saved index must fall within BallTrails; 0 is used when nothing is saved.

@@ -231,7 +231,7 @@ namespace CrossbarChallenge
         [ListenTo(typeof(TapInputSignal))]
         public void OnTapInputSignal()
         {
-            if(isActiveBallInPosition && ActiveBall.KickType == KickType.Normal && !isLiftKicking)
+            if(isActiveBallInPosition && ActiveBall.KickType == KickType.None && !isLiftKicking)
             {
                 // Play tap animation and disable future tap kicks until anim is over
                 isLiftKicking = true;
@@ -311,9 +311,9 @@ namespace CrossbarChallenge
                 // After this, swipe holds only the direction; speed sets the size of the kick.
                 swipe.Normalize();
 
-                // A ground kick also needs KickType Normal, so a ball already kicked cannot be hit
+                // A ground kick also needs KickType None, so a ball already kicked cannot be hit
                 // again from the ground.
-                if (ballHeight < 5f && ActiveBall.KickType == KickType.Normal)
+                if (ballHeight < 5f && ActiveBall.KickType == KickType.None)
                 {
                     skeletonAnimation.state.SetAnimation(0, "kick2", false);
                     skeletonAnimation.state.AddAnimation(0, "idle3", true, 0f);

@@ -3,7 +3,6 @@ using Spine.Unity;
 
 using SimpleSignals;
 using DG.Tweening;
-using Gameplay;
 
 using Spine.Unity;
 using UnityEngine.UI;

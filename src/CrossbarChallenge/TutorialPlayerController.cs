@@ -4,7 +4,6 @@ using Spine.Unity;
 
 using SimpleSignals;
 using DG.Tweening;
-using Gameplay;
 
 
 using UnityEngine.UI;
@@ -168,7 +167,7 @@ public class TutorialPlayerController : MonoBehaviour
     public void OnTapInputSignal() {
         // A lift is allowed only for a positioned, unkicked ball, and isLiftKicking blocks
         // repeated taps during the 0.2 s wind-up.
-        if(isActiveBallInPosition && ActiveBall.KickType == KickType.Uninitialized && isLiftKicking==false)  {
+        if(isActiveBallInPosition && ActiveBall.KickType == KickType.None && isLiftKicking==false)  {
             isLiftKicking = true;
             skeletonAnimation.state.SetAnimation(0, "kick1", false);
             skeletonAnimation.state.AddAnimation(0, "idle3", true, 0f);
@@ -227,7 +226,7 @@ public class TutorialPlayerController : MonoBehaviour
             // A ball still near its start height gets a ground kick, but only if it has not been
             // kicked yet. A raised ball gets a bicycle kick above DistanceForBicycleKick and a
             // volley below it.
-            if(height < 5f && ActiveBall.KickType == KickType.Uninitialized){// Default Kick
+            if(height < 5f && ActiveBall.KickType == KickType.None){// Default Kick
                 skeletonAnimation.state.SetAnimation(0, "kick2", false);
                 skeletonAnimation.state.AddAnimation(0, "idle3", true, 0f);
                 Vector2 force = new Vector2(swipe.x * speed, swipe.y * speed);

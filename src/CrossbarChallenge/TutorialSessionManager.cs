@@ -312,13 +312,13 @@ namespace CrossbarChallenge
 
 		private void OnBackButtonClicked()
 		{
-			GlobalContext.SignalManager.Invoke(new PlaySound("ui2"));
+			GlobalContext.SignalManager.Invoke<PlaySound>("ui2");
 			// The first time the main menu is reached, its music loop is started and the flag is
 			// stored so this happens only once.
 			if (PlayerPrefs.GetString(GameData.FirstMainmenuEntry, "yes") == "yes")
 			{
 				PlayerPrefs.SetString(GameData.FirstMainmenuEntry, "no");
-				GlobalContext.SignalManager.Invoke(new PlayLoop("music"));
+				GlobalContext.SignalManager.Invoke<PlayLoop>("music");
 			}
 			// With the info dialog open, Back only closes the dialog and stays in the tutorial.
 			if (InfoDialog.activeSelf)
@@ -349,7 +349,7 @@ namespace CrossbarChallenge
 			GamePlayCanvas.SetActive(false);
 			Scene sceneByName = SceneManager.GetSceneByName("MainMenu");
 			SceneManager.SetActiveScene(sceneByName);
-			GlobalContext.SignalManager.Invoke(new StartMainMenu(this));
+			GlobalContext.SignalManager.Invoke<StartMainMenu>(this);
 		}
 
 		public void OnInfoButtonClicked()
@@ -366,7 +366,7 @@ namespace CrossbarChallenge
 			}
 			else
 			{
-				GlobalContext.SignalManager.Invoke(new PlaySound("ui3"));
+				GlobalContext.SignalManager.Invoke<PlaySound>("ui3");
 				InfoDialog.SetActive(true);
 				this.MultipliersButton.gameObject.SetActive(true);
 			}
@@ -384,7 +384,7 @@ namespace CrossbarChallenge
 			}
 			else
 			{
-				GlobalContext.SignalManager.Invoke(new PlaySound("ui3"));
+				GlobalContext.SignalManager.Invoke<PlaySound>("ui3");
 				MultipliersDialog.SetActive(true);
 			}
 		}
@@ -430,7 +430,7 @@ namespace CrossbarChallenge
 
 		public void startTutorial()
 		{
-			GlobalContext.SignalManager.Invoke(new StartTutorial());
+			GlobalContext.SignalManager.Invoke<StartTutorial>();
 		}
 
 		[ListenTo(typeof(TutorialTapInputSignal), ListenerType.Every)]
@@ -557,7 +557,7 @@ namespace CrossbarChallenge
 		{
 			// The sound plays even outside the tutorial scene; only the reward logic is limited to
 			// it.
-			GlobalContext.SignalManager.Invoke(new PlaySound("metal"));
+			GlobalContext.SignalManager.Invoke<PlaySound>("metal");
 			if (SceneManager.GetActiveScene().name != "Tutorial")
 			{
 				return;
