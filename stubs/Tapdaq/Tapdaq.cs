@@ -46,6 +46,17 @@ namespace Tapdaq
         public static event Action<TDAdEvent> AdWillDisplay;
         public static event Action<TDVideoReward> RewardVideoValidated;
 
+        // A restarted app has no listeners from the last run (the reset world calls no OnDisable).
+        static TDCallbacks()
+        {
+            EngineHost.AfterReset += () =>
+            {
+                TapdaqConfigLoaded = null;
+                AdAvailable = AdNotAvailable = AdError = AdWillDisplay = null;
+                RewardVideoValidated = null;
+            };
+        }
+
         internal static void RaiseConfigLoaded()
         {
             TapdaqConfigLoaded?.Invoke();

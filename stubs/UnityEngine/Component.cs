@@ -80,7 +80,6 @@ namespace UnityEngine
         {
             return go.GetComponentsInChildren<T>(includeInactive);
         }
-
     }
 
     public class Behaviour : Component
@@ -105,6 +104,5 @@ namespace UnityEngine
         {
             isEnabled = value;
         }
-
     }
 }

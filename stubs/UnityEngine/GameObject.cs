@@ -22,13 +22,8 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name, params Type[] components) : this(name, true)
         {
-            this.name = name;
-            RectTransform t = new RectTransform();
-            t.go = this;
-            this.components.Add(t);
-            World.Register(this);
             foreach (Type type in components)
             {
                 if (!typeof(Transform).IsAssignableFrom(type))
@@ -38,7 +33,7 @@ namespace UnityEngine
             }
         }
 
-        // Used by Instantiate: a bare object that is registered but gets its components from the cloner.
+        // A registered object with only its transform (Instantiate adds the rest itself).
         internal GameObject(string name, bool bare)
         {
             this.name = name;

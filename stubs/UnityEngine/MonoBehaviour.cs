@@ -194,7 +194,6 @@ namespace UnityEngine
                 c.Stop();
             }
         }
-
     }
 
     public class YieldInstruction
@@ -209,10 +208,6 @@ namespace UnityEngine
         {
             this.seconds = seconds;
         }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
     }
 
     public class AsyncOperation : YieldInstruction
@@ -244,7 +239,6 @@ namespace UnityEngine
         object waitingOn;
         int waitFrame;
         float waitUntil;
-        internal bool atEndOfFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -266,7 +260,7 @@ namespace UnityEngine
 
         internal bool Ready()
         {
-            if (done || atEndOfFrame)
+            if (done)
             {
                 return false;
             }
@@ -285,7 +279,6 @@ namespace UnityEngine
 
         internal void Step()
         {
-            atEndOfFrame = false;
             while (!done)
             {
                 if (owner.destroyed)
@@ -331,13 +324,8 @@ namespace UnityEngine
                 {
                     waitUntil = Time.time + w.seconds;
                 }
-                else if (current is WaitForEndOfFrame)
-                {
-                    atEndOfFrame = true;
-                }
                 return;
             }
         }
     }
-
 }

@@ -32,6 +32,5 @@ namespace UnityEngine
         {
             get { return Range(0f, 1f); }
         }
-
     }
 }

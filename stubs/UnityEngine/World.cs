@@ -327,11 +327,6 @@ namespace UnityEngine
             }
             else
             {
-                if (obj is ScriptableObject so)
-                {
-                    so.CallMessage("OnDisable");
-                    so.CallMessage("OnDestroy");
-                }
                 obj.destroyed = true;
             }
         }
@@ -468,13 +463,6 @@ namespace UnityEngine
                 if (mb.started && mb.enableCalled && !mb.destroyed)
                 {
                     mb.CallMessage("LateUpdate");
-                }
-            }
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.atEndOfFrame && !c.done)
-                {
-                    c.Step();
                 }
             }
             coroutines.RemoveAll(c => c.done);

@@ -1,0 +1,387 @@
+// The "Gameplay" scene (World Tour play): the session controller with its labels, buttons and dialogs,
+// the kicker, the ball template, the goal with its tagged parts, the ground/kill/balloon contacts, the
+// flying-object prefabs, clouds, banners, fans root, reporter and the one TouchInputController of the game
+// (it checks the active scene's name and serves Gameplay, Tutorial and Cup alike, so no other scene has one).
+using System;
+using System.Collections.Generic;
+using Spine.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CrossbarChallenge.Host
+{
+    internal static class GameplayScene
+    {
+        public static void Build()
+        {
+            Camera camera = Wire.Add<Camera>("GameplayCamera");
+            // Every additively loaded scene starts with its camera off; LoadCountryData turns it on.
+            camera.enabled = false;
+
+            GameObject canvas = Pieces.Canvas("GamePlayCanvas");
+            Transform ui = canvas.transform;
+
+            TouchInputController touch = Wire.Add<TouchInputController>("TouchInputController");
+
+            // The world: kicker, ball template, goal and the objects the ball can touch.
+            GameObject world = Wire.Obj("World");
+            Image background = Pieces.Image("BackgroundImage", ui);
+
+            var banners = new List<Image>();
+            float[] bannerX = { -1250f, 0f, 1250f };
+            for (int i = 0; i < bannerX.Length; i++)
+            {
+                Image banner = Pieces.Image("Banner" + (i + 1), ui);
+                banner.rectTransform.anchoredPosition = new Vector2(bannerX[i], -300f);
+                banner.rectTransform.sizeDelta = new Vector2(1112f, 140f);
+                banners.Add(banner);
+            }
+
+            var clouds = new List<GameObject>();
+            for (int i = 0; i < 4; i++)
+            {
+                clouds.Add(Pieces.Cloud("Cloud" + (i + 1), ui));
+            }
+
+            RectTransform fansRoot = Pieces.Rect("FansRoot", ui);
+            fansRoot.sizeDelta = new Vector2(1500f, 300f);
+            fansRoot.anchoredPosition = new Vector2(0f, -250f);
+
+            RectTransform playerAnchor = Pieces.Rect("PositionAnchor", ui);
+            playerAnchor.anchoredPosition = new Vector2(-600f, -200f);
+            RectTransform ballAnchor = Pieces.Rect("BallPositionAnchor", ui);
+            // The ball rests at local height 0, so a ball placed at height Y is Y above its rest: the kicker
+            // volleys it up to DistanceForBicycleKick (65) and bicycle-kicks it above.
+            ballAnchor.anchoredPosition = new Vector2(-520f, 0f);
+            RectTransform goalAnchor = Pieces.Rect("GoalPositionAnchor", ui);
+            goalAnchor.anchoredPosition = new Vector2(600f, -200f);
+
+            GoalController goal = Pieces.Goal<GoalController>(world.transform, out Transform crossbar);
+            goal.PositionAnchor = goalAnchor;
+            goal.CrossbarTransform = crossbar;
+            goal.MainCamera = camera;
+            goal.HitFx = Pieces.Image("HitFx", ui);
+
+            Pieces.Contacts(world.transform);
+
+            GameObject balls = Wire.Obj("Balls", world.transform);
+            BallController ball = Pieces.Ball<BallController>(balls.transform);
+            ball.RigidBody2D = ball.GetComponent<Rigidbody2D>();
+            ball.BallDatas = Content.Balls;
+
+            PlayerController player = Pieces.Player<PlayerController>(world.transform);
+            player.PositionAnchor = playerAnchor;
+            player.BallPositionAnchor = ballAnchor;
+            player.MainCamera = camera;
+            player.ActiveBall = ball;
+            player.Ball = ball;
+            player.KickFx = Pieces.Image("KickFx", ui);
+            player.PlayerShadowImage = Pieces.Image("PlayerShadowImage", ui);
+
+            // The trail particle systems: one per ball trail index, the default one and the high-streak one.
+            ParticleSystem defaultParticles = Pieces.Particles("DefaultBallParticles", world.transform);
+            ParticleSystem highStreak = Pieces.Particles("HighStreak", world.transform);
+            ParticleSystem[] trails = Pieces.Trails(world.transform);
+
+            // Labels, buttons and dialogs of the session.
+            ReporterController reporter = Pieces.Reporter(ui);
+            Pieces.Exclamation(ui);
+            Wire.Add<FBLinkSharer>("FBSharer");
+            Wire.Add<PopUpAd>("PopUp");
+
+            GameSessionController session = Wire.Add<GameSessionController>("GameSessionController");
+            session.BackgroundImage = background;
+            session.Banners = banners.ToArray();
+            session.Clouds = clouds.ToArray();
+            session.FansRoot = fansRoot;
+            session.GoalController = goal;
+            session.GameplayCamera = camera;
+            session.GamePlayCanvas = canvas;
+            session.DefaultBallParticles = defaultParticles;
+            session.HighStreak = highStreak;
+            session.BallTrails = trails;
+            session.Scrim = Pieces.Scrim("Scrim", ui);
+            session.MultipliersButton = Pieces.Button("MultipliersButton", ui, false);
+
+            GameObject infoDialog = Pieces.Dialog("InfoDialog", ui);
+            session.InfoDialog = infoDialog;
+            GameObject multipliersDialog = Wire.Obj("MultipliersDialog", ui, false);
+            Pieces.Text("MultipliersText", multipliersDialog.transform,
+                "VOLLEY x3   BICYCLE x2   BALLOON x4   BIRD x10");
+            session.MultipliersDialog = multipliersDialog;
+            session.MultipliersDialogButton = Pieces.Button("MultipliersDialogButton", multipliersDialog.transform);
+
+            session.Bird1 = Pieces.Flyer("Bird1", FlyingObjectType.Bird);
+            session.Bird2 = Pieces.Flyer("Bird2", FlyingObjectType.Bird);
+            session.Bird3 = Pieces.Flyer("Bird3", FlyingObjectType.Bird);
+            session.UFO = Pieces.Flyer("UFO", FlyingObjectType.UFO);
+            session.Blimp = Pieces.Flyer("Blimp", FlyingObjectType.UFO);
+
+            InfoDialogController info = Wire.Add<InfoDialogController>("infoDialogController");
+            info.InfoDialog = infoDialog;
+            info.MultipliersButton = session.MultipliersButton.gameObject;
+            info.Confetti = Pieces.Confetti("Confetti", ui);
+
+            Wire.Fill(session);
+            Pieces.MoveChildren(session.transform, ui);
+            Pieces.Text(session.BestStreakLabel, "BEST");
+            Pieces.Text(session.CoinPlusLabel, "+1");
+            Pieces.Text(session.FanPlusLabel, "+1");
+            Pieces.Text(session.CoinMultiplierLabel, "x1");
+
+            // The coin label the dialog updates after buying the final goal is the session's coin label.
+            info.coinAmount = session.CoinAmountLabel;
+            info.Reporter = reporter;
+            Wire.Fill(info);
+            Pieces.MoveChildren(info.transform, infoDialog.transform);
+            // Each objective card holds its goal, text, count, tick and claim button (with badge and reward).
+            Pieces.Group(info.card1, info.goal1, info.Objective1, info.CountText1, info.tick1.transform, info.claimButton1);
+            Pieces.Group(info.card2, info.goal2, info.Objective2, info.CountText2, info.tick2.transform, info.claimButton2);
+            Pieces.Group(info.card3, info.goal3, info.Objective3, info.CountText3, info.tick3.transform, info.claimButton3);
+            Pieces.Group(info.claimButton1, info.coinBadge1, info.RewardText1);
+            Pieces.Group(info.claimButton2, info.coinBadge2, info.RewardText2);
+            Pieces.Group(info.claimButton3, info.coinBadge3, info.RewardText3);
+            Pieces.Group(info.GetThirdButton, info.GetThirdCoinbadge, info.GetThirdText);
+            Pieces.Text(info.GetThirdText, "GET FINAL GOAL");
+            info.GetThirdButton.gameObject.SetActive(false);
+            foreach (Button claim in new[] { info.claimButton1, info.claimButton2, info.claimButton3 })
+            {
+                claim.interactable = false;
+            }
+            foreach (GameObject tick in new[] { info.tick1, info.tick2, info.tick3 })
+            {
+                tick.SetActive(false);
+            }
+            foreach (TextMeshProUGUI count in new[] { info.CountText1, info.CountText2, info.CountText3 })
+            {
+                count.gameObject.SetActive(false);
+            }
+
+            Wire.Fill(touch, ball, player, goal, reporter);
+        }
+    }
+
+    // Small builders shared by the host-B scenes (Gameplay, Tutorial, Cup, CupSelection).
+    internal static class Pieces
+    {
+        public static Sprite Sprite(string name)
+        {
+            return (Sprite)Wire.Asset(typeof(Sprite), name);
+        }
+
+        public static Sprite[] Sprites(string prefix, int count)
+        {
+            var sprites = new Sprite[count];
+            for (int i = 0; i < count; i++)
+            {
+                sprites[i] = Sprite(prefix + (i + 1));
+            }
+            return sprites;
+        }
+
+        public static GameObject Canvas(string name)
+        {
+            GameObject go = Wire.Obj(name);
+            go.AddComponent<Canvas>();
+            return go;
+        }
+
+        public static RectTransform Rect(string name, Transform parent)
+        {
+            return (RectTransform)Wire.Obj(name, parent).transform;
+        }
+
+        public static Image Image(string name, Transform parent, bool active = true)
+        {
+            GameObject go = Wire.Obj(name, parent, active);
+            Image image = go.AddComponent<Image>();
+            image.sprite = Sprite(name);
+            return image;
+        }
+
+        public static TextMeshProUGUI Text(string name, Transform parent, string text = "")
+        {
+            TextMeshProUGUI label = Wire.Add<TextMeshProUGUI>(name, parent);
+            label.text = text;
+            return label;
+        }
+
+        public static void Text(TextMeshProUGUI label, string text)
+        {
+            label.text = text;
+        }
+
+        public static Button Button(string name, Transform parent, bool active = true)
+        {
+            GameObject go = Wire.Obj(name, parent, active);
+            go.AddComponent<Image>();
+            return go.AddComponent<Button>();
+        }
+
+        // A full-screen dialog: the game closes it through its own Button (GetComponent<Button>()).
+        public static GameObject Dialog(string name, Transform parent)
+        {
+            GameObject go = Wire.Obj(name, parent, false);
+            go.AddComponent<Image>();
+            go.AddComponent<Button>();
+            return go;
+        }
+
+        public static CanvasGroup Scrim(string name, Transform parent)
+        {
+            GameObject go = Wire.Obj(name, parent);
+            go.AddComponent<Image>();
+            return go.AddComponent<CanvasGroup>();
+        }
+
+        public static ParticleSystem Particles(string name, Transform parent)
+        {
+            return Wire.Add<ParticleSystem>(name, parent);
+        }
+
+        // One trail per ball trail index the shop can select (GameData.BallTrail indexes this array).
+        public static ParticleSystem[] Trails(Transform parent)
+        {
+            int count = Content.TrailCount;
+            foreach (BallData ball in Content.Balls)
+            {
+                count = Math.Max(count, ball.TrailIndex + 1);
+            }
+            var trails = new ParticleSystem[count];
+            for (int i = 0; i < count; i++)
+            {
+                trails[i] = Particles("BallTrail" + (i + 1), parent);
+            }
+            return trails;
+        }
+
+        public static ConfettiController Confetti(string name, Transform parent)
+        {
+            GameObject go = Wire.Obj(name, parent);
+            go.AddComponent<ParticleSystem>();
+            return go.AddComponent<ConfettiController>();
+        }
+
+        // The reporter banner: an Image the game slides (hidden at y -400) with its speech text.
+        public static ReporterController Reporter(Transform parent)
+        {
+            GameObject go = Wire.Obj("Reporter", parent);
+            Image image = go.AddComponent<Image>();
+            image.rectTransform.anchoredPosition = new Vector2(0f, -400f);
+            ReporterController reporter = go.AddComponent<ReporterController>();
+            reporter.speech = Text("speech", go.transform);
+            return reporter;
+        }
+
+        public static ExclamationController Exclamation(Transform parent)
+        {
+            GameObject go = Wire.Obj("Exclamation", parent);
+            go.AddComponent<Image>();
+            ExclamationController exclamation = go.AddComponent<ExclamationController>();
+            exclamation.exclamations = Sprites("Exclamation", 3);
+            return exclamation;
+        }
+
+        public static GameObject Cloud(string name, Transform parent)
+        {
+            GameObject go = Wire.Obj(name, parent);
+            go.AddComponent<Image>();
+            CloudController cloud = go.AddComponent<CloudController>();
+            cloud.cloudImages = Sprites(name + "Image", 2);
+            cloud.target = new Vector2(-1800f, 0f);
+            return go;
+        }
+
+        public static T Player<T>(Transform parent) where T : MonoBehaviour
+        {
+            GameObject go = Wire.Obj("Player", parent);
+            go.transform.localScale = new Vector3(130f, 130f, 1f);
+            go.AddComponent<SkeletonAnimation>();
+            return go.AddComponent<T>();
+        }
+
+        // The ball template: tagged "ball", with the body, sprite and collider the game and the balloon
+        // trigger look up on it.
+        public static T Ball<T>(Transform parent) where T : MonoBehaviour
+        {
+            GameObject go = Wire.Obj("Ball", parent);
+            go.tag = "ball";
+            go.transform.localScale = new Vector3(119f, 119f, 1f);
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<CircleCollider2D>();
+            return go.AddComponent<T>();
+        }
+
+        // The goal: a Spine skeleton with its collider parts tagged "goal"; the crossbar is "front".
+        public static T Goal<T>(Transform parent, out Transform crossbar) where T : MonoBehaviour
+        {
+            GameObject go = Wire.Obj("Goal", parent);
+            go.transform.localScale = new Vector3(100f, 100f, 1f);
+            go.AddComponent<SkeletonAnimation>();
+            T goal = go.AddComponent<T>();
+            crossbar = Tagged("front", "goal", go.transform).transform;
+            Tagged("net", "goal", go.transform);
+            Tagged("post", "goal", go.transform);
+            return goal;
+        }
+
+        // The ground, the off-screen kill zones and the balloon the ball can touch.
+        public static void Contacts(Transform parent)
+        {
+            Tagged("ground", "ground", parent);
+            Tagged("kill", "kill", parent);
+            GameObject balloon = Tagged("Balloon", "Balloon", parent);
+            balloon.AddComponent<BalloonTrigger>();
+        }
+
+        public static GameObject Tagged(string name, string tag, Transform parent)
+        {
+            GameObject go = Wire.Obj(name, parent);
+            go.tag = tag;
+            go.AddComponent<BoxCollider2D>();
+            return go;
+        }
+
+        // A flying-object prefab (bird or UFO): tagged "bird", moved by its body, with the hit sprites.
+        public static GameObject Flyer(string name, FlyingObjectType type)
+        {
+            GameObject prefab = EngineHost.Prefab(name);
+            prefab.tag = "bird";
+            prefab.transform.localPosition = new Vector3(1800f, 500f, 0f);
+            prefab.AddComponent<Rigidbody2D>();
+            prefab.AddComponent<BoxCollider2D>();
+            prefab.AddComponent<Animator>();
+            BirdController bird = prefab.AddComponent<BirdController>();
+            bird.flyingObjectType = type;
+            bird.sprite1 = Wire.Obj("sprite1", prefab.transform);
+            bird.sprite1.AddComponent<SpriteRenderer>();
+            bird.sprite2 = Wire.Obj("sprite2", prefab.transform, false);
+            bird.sprite2.AddComponent<SpriteRenderer>();
+            return prefab;
+        }
+
+        // Puts the parts under the holder, as the editor's hierarchy nests them.
+        public static void Group(Component holder, params Component[] parts)
+        {
+            foreach (Component part in parts)
+            {
+                part.transform.SetParent(holder.transform, false);
+            }
+        }
+
+        public static void MoveChildren(Transform from, Transform to)
+        {
+            var children = new List<Transform>();
+            foreach (Transform child in from)
+            {
+                children.Add(child);
+            }
+            foreach (Transform child in children)
+            {
+                child.SetParent(to, false);
+            }
+        }
+    }
+}

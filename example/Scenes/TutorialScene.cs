@@ -1,0 +1,108 @@
+// The "Tutorial" scene: the guided session (TutorialSessionManager) with its hint images, reporter and
+// the reporter's dimmer button (ReporterBG, tapped to go on), the tutorial kicker, ball template and goal.
+// Touch input comes from the Gameplay scene's TouchInputController, which sends the Tutorial signals
+// while this scene is active.
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CrossbarChallenge.Host
+{
+    internal static class TutorialScene
+    {
+        public static void Build()
+        {
+            Camera camera = Wire.Add<Camera>("GameplayCamera");
+            camera.enabled = false;
+
+            GameObject canvas = Pieces.Canvas("GamePlayCanvas");
+            Transform ui = canvas.transform;
+            GameObject world = Wire.Obj("World");
+
+            Image background = Pieces.Image("BackgroundImage", ui);
+            GameObject cloud = Pieces.Cloud("Cloud1", ui);
+            Image banner = Pieces.Image("Banner1", ui);
+
+            RectTransform playerAnchor = Pieces.Rect("PositionAnchor", ui);
+            playerAnchor.anchoredPosition = new Vector2(-600f, -200f);
+            RectTransform ballAnchor = Pieces.Rect("BallPositionAnchor", ui);
+            // The ball rests at local height 0, so a ball placed at height Y is Y above its rest: the kicker
+            // volleys it up to DistanceForBicycleKick (65) and bicycle-kicks it above.
+            ballAnchor.anchoredPosition = new Vector2(-520f, 0f);
+            RectTransform goalAnchor = Pieces.Rect("GoalPositionAnchor", ui);
+            goalAnchor.anchoredPosition = new Vector2(600f, -200f);
+
+            TutorialGoalController goal = Pieces.Goal<TutorialGoalController>(world.transform, out Transform crossbar);
+            goal.PositionAnchor = goalAnchor;
+            goal.CrossbarTransform = crossbar;
+            goal.MainCamera = camera;
+            goal.HitFx = Pieces.Image("HitFx", ui);
+
+            Pieces.Contacts(world.transform);
+
+            GameObject balls = Wire.Obj("Balls", world.transform);
+            TutorialBallController ball = Pieces.Ball<TutorialBallController>(balls.transform);
+            ball.RigidBody2D = ball.GetComponent<Rigidbody2D>();
+            ball.GetComponent<SpriteRenderer>().sprite = Content.Balls[0].BallSkin;
+
+            TutorialPlayerController player = Pieces.Player<TutorialPlayerController>(world.transform);
+            player.PositionAnchor = playerAnchor;
+            player.BallPositionAnchor = ballAnchor;
+            player.MainCamera = camera;
+            player.ActiveBall = ball;
+            player.Ball = ball;
+            player.KickFx = Pieces.Image("KickFx", ui);
+            player.PlayerShadowImage = Pieces.Image("PlayerShadowImage", ui);
+
+            ReporterController reporter = Pieces.Reporter(ui);
+            Pieces.Exclamation(ui);
+
+            TutorialSessionManager session = Wire.Add<TutorialSessionManager>("TutorialSessionManager");
+            session.BackgroundImage = background;
+            session.Clouds = new[] { cloud };
+            session.Banners = new[] { banner };
+            session.GameplayCamera = camera;
+            session.GamePlayCanvas = canvas;
+            session.Reporter = reporter;
+            session.crossbar = crossbar.gameObject;
+            session.DefaultBallParticles = Pieces.Particles("DefaultBallParticles", world.transform);
+            session.Scrim = Pieces.Scrim("Scrim", ui);
+            session.MultipliersButton = Pieces.Button("MultipliersButton", ui, false);
+            // The dimmer behind the reporter: a full-screen button that moves the steps on.
+            session.ReporterBG = Pieces.Button("ReporterBG", ui, false);
+
+            // The objectives dialog of the tutorial shows three fixed goals (the tutorial loads no country).
+            GameObject infoDialog = Pieces.Dialog("InfoDialog", ui);
+            Pieces.Text("Objective1", infoDialog.transform, "Hit the bar\n3 times");
+            Pieces.Text("Objective2", infoDialog.transform, "Reach a\nstreak of 2");
+            Pieces.Text("Objective3", infoDialog.transform, "Hit the bar\nwith 1\nvolley shots");
+            Pieces.Text("RewardText1", infoDialog.transform, "FOR 50");
+            Pieces.Text("RewardText2", infoDialog.transform, "FOR 100");
+            Pieces.Text("RewardText3", infoDialog.transform, "FOR 200");
+            session.InfoDialog = infoDialog;
+
+            GameObject multipliersDialog = Wire.Obj("MultipliersDialog", ui, false);
+            Pieces.Text("MultipliersText", multipliersDialog.transform,
+                "VOLLEY x3   BICYCLE x2   BALLOON x4   BIRD x10");
+            session.MultipliersDialog = multipliersDialog;
+            session.MultipliersDialogButton = Pieces.Button("MultipliersDialogButton", multipliersDialog.transform);
+
+            // The hint graphics the steps show and animate.
+            session.Arrow = Pieces.Image("Arrow", ui, false).gameObject;
+            session.finger = Pieces.Image("finger", ui, false);
+            session.TapFinger = Pieces.Image("TapFinger", ui, false);
+            session.TapTarget = Pieces.Image("TapTarget", ui, false);
+
+            Wire.Fill(session);
+            Pieces.MoveChildren(session.transform, ui);
+            session.StreakLabel.text = "0";
+            session.CoinAmountLabel.text = "0";
+            session.FanAmountLabel.text = "0";
+            session.CoinPlusLabel.text = "+1";
+            session.FanPlusLabel.text = "+1";
+            session.CoinMultiplierLabel.text = "x1";
+
+            Wire.Fill(ball, player, goal, reporter);
+        }
+    }
+}
