@@ -59,6 +59,9 @@ namespace CrossbarChallenge.Host
                 icon.cupSelection = selection;
                 icon.colorIcon = Pieces.Sprite("colorIcon" + (i + 1));
                 Wire.Fill(icon);
+                // The playable cup in colour, the grey icon while locked (colorIcon once won).
+                icon.cup.AddComponent<Image>().sprite = Content.Cups[i].CupIcon;
+                icon.icon.sprite = Pieces.Sprite("greyIcon" + (i + 1));
                 icon.tick.SetActive(false);
                 icons[i] = icon;
             }

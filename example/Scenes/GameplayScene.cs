@@ -24,7 +24,7 @@ namespace CrossbarChallenge.Host
 
             TouchInputController touch = Wire.Add<TouchInputController>("TouchInputController");
 
-            // The world: kicker, ball template, goal and the objects the ball can touch.
+            // The world (kicker, ball template, goal and the objects the ball can touch) and the canvas behind it.
             GameObject world = Wire.Obj("World");
             Image background = Pieces.Image("BackgroundImage", ui);
 
@@ -125,10 +125,10 @@ namespace CrossbarChallenge.Host
 
             Wire.Fill(session);
             Pieces.MoveChildren(session.transform, ui);
-            Pieces.Text(session.BestStreakLabel, "BEST");
-            Pieces.Text(session.CoinPlusLabel, "+1");
-            Pieces.Text(session.FanPlusLabel, "+1");
-            Pieces.Text(session.CoinMultiplierLabel, "x1");
+            session.BestStreakLabel.text = "BEST";
+            session.CoinPlusLabel.text = "+1";
+            session.FanPlusLabel.text = "+1";
+            session.CoinMultiplierLabel.text = "x1";
 
             // The coin label the dialog updates after buying the final goal is the session's coin label.
             info.coinAmount = session.CoinAmountLabel;
@@ -143,7 +143,7 @@ namespace CrossbarChallenge.Host
             Pieces.Group(info.claimButton2, info.coinBadge2, info.RewardText2);
             Pieces.Group(info.claimButton3, info.coinBadge3, info.RewardText3);
             Pieces.Group(info.GetThirdButton, info.GetThirdCoinbadge, info.GetThirdText);
-            Pieces.Text(info.GetThirdText, "GET FINAL GOAL");
+            info.GetThirdText.text = "GET FINAL GOAL";
             info.GetThirdButton.gameObject.SetActive(false);
             foreach (Button claim in new[] { info.claimButton1, info.claimButton2, info.claimButton3 })
             {
@@ -205,11 +205,6 @@ namespace CrossbarChallenge.Host
             TextMeshProUGUI label = Wire.Add<TextMeshProUGUI>(name, parent);
             label.text = text;
             return label;
-        }
-
-        public static void Text(TextMeshProUGUI label, string text)
-        {
-            label.text = text;
         }
 
         public static Button Button(string name, Transform parent, bool active = true)
