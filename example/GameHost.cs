@@ -36,6 +36,10 @@ namespace CrossbarChallenge.Host
 
         public bool QuitRequested { get; private set; }
 
+        // Frames keep pace with the real clock during a wait, as on a device, so the game's real-clock
+        // countdowns (pack timer, cup rounds) agree with its game time. Tests leave it off.
+        public bool RealTime { get; set; }
+
         public void Start()
         {
             EngineHost.Output = Print;
@@ -190,8 +194,8 @@ namespace CrossbarChallenge.Host
             }
         }
 
-        // Active in the hierarchy, not under a disabled Canvas, a reporter banner slid off screen, or a fully
-        // transparent CanvasGroup; to be pressed, not under a CanvasGroup that is not interactable or lets taps through.
+        // Active in the hierarchy, not scaled to nothing, not under a disabled Canvas, a reporter banner slid off
+        // screen, or a fully transparent CanvasGroup; to be pressed, not under a CanvasGroup that is not interactable or lets taps through.
         static bool Visible(GameObject go, bool pressing = false)
         {
             if (!go.activeInHierarchy)
@@ -201,7 +205,7 @@ namespace CrossbarChallenge.Host
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 Canvas canvas = t.GetComponent<Canvas>();
-                if (canvas != null && !canvas.enabled)
+                if (t.localScale.x == 0f || t.localScale.y == 0f || canvas != null && !canvas.enabled)
                 {
                     return false;
                 }
@@ -382,6 +386,19 @@ namespace CrossbarChallenge.Host
             if (paused)
             {
                 System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            }
+            else if (RealTime)
+            {
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                for (int frame = 1; frame <= (int)Math.Round(seconds * 60f); frame++)
+                {
+                    EngineHost.Step();
+                    TimeSpan due = TimeSpan.FromSeconds(frame / 60.0);
+                    if (clock.Elapsed < due)
+                    {
+                        System.Threading.Thread.Sleep(due - clock.Elapsed);
+                    }
+                }
             }
             else
             {

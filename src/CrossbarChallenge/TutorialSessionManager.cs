@@ -342,6 +342,7 @@ namespace CrossbarChallenge
 			FanPlusLabel.DOFade(0f, 0.2f).SetDelay(0.1f).SetEase(Ease.InBack);
 			// These values are cleared so a later session does not carry over a streak.
 			streakCount = 0;
+			StreakLabel.text = "0";
 			coinMultiplier = 1;
 			coinPlusAmount = 1;
 			fanPlusAmount = 0;
@@ -400,10 +401,11 @@ namespace CrossbarChallenge
 				DefaultBallParticles.Stop();
 			}
 			// canPressBack is cleared first so one key press can trigger only one exit; it is set
-			// again when the next session has faded in.
+			// again when the next session has faded in. A press that only closes the info dialog
+			// keeps it, so the next press leaves as the back button does.
 			if (Input.GetKeyDown(KeyCode.Escape) && SceneManager.GetActiveScene().name == "Tutorial" && canPressBack)
 			{
-				canPressBack = false;
+				canPressBack = InfoDialog.activeSelf;
 				OnBackButtonClicked();
 			}
 		}
