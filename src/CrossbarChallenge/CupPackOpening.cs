@@ -255,6 +255,7 @@ namespace CrossbarChallenge
 		public void OnBackButton()
         {
 			background.gameObject.SetActive( false );
+			Time.timeScale = 1f;
 
 			GlobalContext.SignalManager.Invoke<PlaySound>( "ui2" );
 			GlobalContext.SignalManager.Invoke<PlayLoop>( "music" );
