@@ -9,7 +9,7 @@ namespace CrossbarChallenge.Host
     {
         public static void Main()
         {
-            GameHost host = new GameHost();
+            GameHost host = new GameHost { RealTime = true };
             host.Print(GameHost.Usage);
             host.Start();
             string line;

@@ -322,12 +322,16 @@ namespace CrossbarChallenge.Tests
             Assert.Equal("For the next 3 shots, each VOLLEY shot is worth 5 times more!", session.Reporter.speech.text);
             Shot("goal front", "volley");
             Assert.Equal("+15", session.CoinPlusLabel.text);
+            // The event covers three shots: the third volley still pays five times.
+            Shot("goal front", "volley");
+            Shot("goal front", "volley");
+            Assert.Equal("+105", session.CoinPlusLabel.text);
 
             for (int misses = 1; misses < 19; misses++)
             {
                 Shot("kill");
             }
-            Assert.Equal(15, Coins);
+            Assert.Equal(105, Coins);
             Assert.False(Printed("Ad: interstitial world_tour_inter"));
             Shot("kill");
             Assert.True(Printed("Ad: interstitial world_tour_inter"));

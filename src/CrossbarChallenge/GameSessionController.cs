@@ -1255,9 +1255,9 @@ namespace CrossbarChallenge
 			int ss = Random.Range(0,20);
 			if(ss == 0 && bonusShots <= 0)
 			{
-				// The count matches the 3 shots named in the reporter messages, and
-				// bonusShotsMultiplier 5 matches the "5 times".
-				bonusShots = 3;
+				// One more than the 3 shots named in the reporter messages, since the miss that
+				// starts the event uses one up; bonusShotsMultiplier 5 matches the "5 times".
+				bonusShots = 4;
 				int type =  Random.Range(0,3); 
 				if(type == 0)
 				{
