@@ -18,36 +18,8 @@ namespace CrossbarChallenge.Host
             Transform ui = canvas.transform;
             GameObject world = Wire.Obj("World");
 
-            RectTransform playerAnchor = Pieces.Rect("PositionAnchor", ui);
-            playerAnchor.anchoredPosition = new Vector2(-600f, -200f);
-            RectTransform ballAnchor = Pieces.Rect("BallPositionAnchor", ui);
-            // The ball rests at local height 0, so a ball placed at height Y is Y above its rest: the kicker
-            // volleys it up to DistanceForBicycleKick (65) and bicycle-kicks it above.
-            ballAnchor.anchoredPosition = new Vector2(-520f, 0f);
-            RectTransform goalAnchor = Pieces.Rect("GoalPositionAnchor", ui);
-            goalAnchor.anchoredPosition = new Vector2(600f, -200f);
-
-            CupGoalController goal = Pieces.Goal<CupGoalController>(world.transform, out Transform crossbar);
-            goal.PositionAnchor = goalAnchor;
-            goal.CrossbarTransform = crossbar;
-            goal.MainCamera = camera;
-            goal.HitFx = Pieces.Image("HitFx", ui);
-
-            Pieces.Contacts(world.transform);
-
-            GameObject balls = Wire.Obj("Balls", world.transform);
-            CupBallController ball = Pieces.Ball<CupBallController>(balls.transform);
-            ball.RigidBody2D = ball.GetComponent<Rigidbody2D>();
+            var (goal, ball, player) = Pieces.Pitch<CupGoalController, CupBallController, CupPlayerController>(ui, world.transform, camera);
             ball.BallDatas = Content.Balls;
-
-            CupPlayerController player = Pieces.Player<CupPlayerController>(world.transform);
-            player.PositionAnchor = playerAnchor;
-            player.BallPositionAnchor = ballAnchor;
-            player.MainCamera = camera;
-            player.ActiveBall = ball;
-            player.Ball = ball;
-            player.KickFx = Pieces.Image("KickFx", ui);
-            player.PlayerShadowImage = Pieces.Image("PlayerShadowImage", ui);
 
             // The crowd: its Image is swapped to the cup's cheer sprite on each hit.
             GameObject fans = Wire.Obj("fansController", ui);

@@ -48,36 +48,8 @@ namespace CrossbarChallenge.Host
             fansRoot.sizeDelta = new Vector2(1500f, 300f);
             fansRoot.anchoredPosition = new Vector2(0f, -250f);
 
-            RectTransform playerAnchor = Pieces.Rect("PositionAnchor", ui);
-            playerAnchor.anchoredPosition = new Vector2(-600f, -200f);
-            RectTransform ballAnchor = Pieces.Rect("BallPositionAnchor", ui);
-            // The ball rests at local height 0, so a ball placed at height Y is Y above its rest: the kicker
-            // volleys it up to DistanceForBicycleKick (65) and bicycle-kicks it above.
-            ballAnchor.anchoredPosition = new Vector2(-520f, 0f);
-            RectTransform goalAnchor = Pieces.Rect("GoalPositionAnchor", ui);
-            goalAnchor.anchoredPosition = new Vector2(600f, -200f);
-
-            GoalController goal = Pieces.Goal<GoalController>(world.transform, out Transform crossbar);
-            goal.PositionAnchor = goalAnchor;
-            goal.CrossbarTransform = crossbar;
-            goal.MainCamera = camera;
-            goal.HitFx = Pieces.Image("HitFx", ui);
-
-            Pieces.Contacts(world.transform);
-
-            GameObject balls = Wire.Obj("Balls", world.transform);
-            BallController ball = Pieces.Ball<BallController>(balls.transform);
-            ball.RigidBody2D = ball.GetComponent<Rigidbody2D>();
+            var (goal, ball, player) = Pieces.Pitch<GoalController, BallController, PlayerController>(ui, world.transform, camera);
             ball.BallDatas = Content.Balls;
-
-            PlayerController player = Pieces.Player<PlayerController>(world.transform);
-            player.PositionAnchor = playerAnchor;
-            player.BallPositionAnchor = ballAnchor;
-            player.MainCamera = camera;
-            player.ActiveBall = ball;
-            player.Ball = ball;
-            player.KickFx = Pieces.Image("KickFx", ui);
-            player.PlayerShadowImage = Pieces.Image("PlayerShadowImage", ui);
 
             // The trail particle systems: one per ball trail index, the default one and the high-streak one.
             ParticleSystem defaultParticles = Pieces.Particles("DefaultBallParticles", world.transform);
@@ -307,6 +279,49 @@ namespace CrossbarChallenge.Host
             go.AddComponent<SpriteRenderer>();
             go.AddComponent<CircleCollider2D>();
             return go.AddComponent<T>();
+        }
+
+        // What every play scene has: the kicker's, ball's and goal's anchors, the goal, the contacts, the ball
+        // template and the kicker. Gameplay, Tutorial and Cup each have their own copies of the goal, ball and
+        // player classes with the same field names, so those fields are set by name.
+        public static (TGoal, TBall, TPlayer) Pitch<TGoal, TBall, TPlayer>(Transform ui, Transform world, Camera camera)
+            where TGoal : MonoBehaviour where TBall : MonoBehaviour where TPlayer : MonoBehaviour
+        {
+            RectTransform playerAnchor = Rect("PositionAnchor", ui);
+            playerAnchor.anchoredPosition = new Vector2(-600f, -200f);
+            RectTransform ballAnchor = Rect("BallPositionAnchor", ui);
+            // The ball rests at local height 0, so a ball placed at height Y is Y above its rest: the kicker
+            // volleys it up to DistanceForBicycleKick (65) and bicycle-kicks it above.
+            ballAnchor.anchoredPosition = new Vector2(-520f, 0f);
+            RectTransform goalAnchor = Rect("GoalPositionAnchor", ui);
+            goalAnchor.anchoredPosition = new Vector2(600f, -200f);
+
+            TGoal goal = Goal<TGoal>(world, out Transform crossbar);
+            Set(goal, "PositionAnchor", goalAnchor);
+            Set(goal, "CrossbarTransform", crossbar);
+            Set(goal, "MainCamera", camera);
+            Set(goal, "HitFx", Image("HitFx", ui));
+
+            Contacts(world);
+
+            GameObject balls = Wire.Obj("Balls", world);
+            TBall ball = Ball<TBall>(balls.transform);
+            Set(ball, "RigidBody2D", ball.GetComponent<Rigidbody2D>());
+
+            TPlayer player = Player<TPlayer>(world);
+            Set(player, "PositionAnchor", playerAnchor);
+            Set(player, "BallPositionAnchor", ballAnchor);
+            Set(player, "MainCamera", camera);
+            Set(player, "ActiveBall", ball);
+            Set(player, "Ball", ball);
+            Set(player, "KickFx", Image("KickFx", ui));
+            Set(player, "PlayerShadowImage", Image("PlayerShadowImage", ui));
+            return (goal, ball, player);
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field).SetValue(target, value);
         }
 
         // The goal: a Spine skeleton with its collider parts tagged "goal"; the crossbar is "front".

@@ -23,36 +23,8 @@ namespace CrossbarChallenge.Host
             GameObject cloud = Pieces.Cloud("Cloud1", ui);
             Image banner = Pieces.Image("Banner1", ui);
 
-            RectTransform playerAnchor = Pieces.Rect("PositionAnchor", ui);
-            playerAnchor.anchoredPosition = new Vector2(-600f, -200f);
-            RectTransform ballAnchor = Pieces.Rect("BallPositionAnchor", ui);
-            // The ball rests at local height 0, so a ball placed at height Y is Y above its rest: the kicker
-            // volleys it up to DistanceForBicycleKick (65) and bicycle-kicks it above.
-            ballAnchor.anchoredPosition = new Vector2(-520f, 0f);
-            RectTransform goalAnchor = Pieces.Rect("GoalPositionAnchor", ui);
-            goalAnchor.anchoredPosition = new Vector2(600f, -200f);
-
-            TutorialGoalController goal = Pieces.Goal<TutorialGoalController>(world.transform, out Transform crossbar);
-            goal.PositionAnchor = goalAnchor;
-            goal.CrossbarTransform = crossbar;
-            goal.MainCamera = camera;
-            goal.HitFx = Pieces.Image("HitFx", ui);
-
-            Pieces.Contacts(world.transform);
-
-            GameObject balls = Wire.Obj("Balls", world.transform);
-            TutorialBallController ball = Pieces.Ball<TutorialBallController>(balls.transform);
-            ball.RigidBody2D = ball.GetComponent<Rigidbody2D>();
+            var (goal, ball, player) = Pieces.Pitch<TutorialGoalController, TutorialBallController, TutorialPlayerController>(ui, world.transform, camera);
             ball.GetComponent<SpriteRenderer>().sprite = Content.Balls[0].BallSkin;
-
-            TutorialPlayerController player = Pieces.Player<TutorialPlayerController>(world.transform);
-            player.PositionAnchor = playerAnchor;
-            player.BallPositionAnchor = ballAnchor;
-            player.MainCamera = camera;
-            player.ActiveBall = ball;
-            player.Ball = ball;
-            player.KickFx = Pieces.Image("KickFx", ui);
-            player.PlayerShadowImage = Pieces.Image("PlayerShadowImage", ui);
 
             ReporterController reporter = Pieces.Reporter(ui);
             Pieces.Exclamation(ui);
@@ -64,7 +36,7 @@ namespace CrossbarChallenge.Host
             session.GameplayCamera = camera;
             session.GamePlayCanvas = canvas;
             session.Reporter = reporter;
-            session.crossbar = crossbar.gameObject;
+            session.crossbar = goal.CrossbarTransform.gameObject;
             session.DefaultBallParticles = Pieces.Particles("DefaultBallParticles", world.transform);
             session.Scrim = Pieces.Scrim("Scrim", ui);
             session.MultipliersButton = Pieces.Button("MultipliersButton", ui, false);
