@@ -66,9 +66,9 @@ namespace CrossbarChallenge.Host
             CountryData data = ScriptableObject.CreateInstance<CountryData>();
             data.name = "CountryData";
             data.Name = name;
-            data.BackgroundImage = Pieces.Sprite(key + "Background");
-            data.BannerImage = Pieces.Sprite(key + "Banner");
-            data.CloudImages = new[] { Pieces.Sprite(key + "Cloud1"), Pieces.Sprite(key + "Cloud2") };
+            data.BackgroundImage = Content.Sprite(key + "Background");
+            data.BannerImage = Content.Sprite(key + "Banner");
+            data.CloudImages = new[] { Content.Sprite(key + "Cloud1"), Content.Sprite(key + "Cloud2") };
             data.GoalSkin = goalSkin;
             data.labelColor = labelColor;
             data.FlyingObjectType = flyingObject;
@@ -118,9 +118,9 @@ namespace CrossbarChallenge.Host
             Image image = prefab.AddComponent<Image>();
             FanController fan = prefab.AddComponent<FanController>();
             fan.Image = image;
-            fan.DefaultSprite = Pieces.Sprite(name + "Default");
-            fan.Cheer1Sprite = Pieces.Sprite(name + "Cheer1");
-            fan.Cheer2Sprite = Pieces.Sprite(name + "Cheer2");
+            fan.DefaultSprite = Content.Sprite(name + "Default");
+            fan.Cheer1Sprite = Content.Sprite(name + "Cheer1");
+            fan.Cheer2Sprite = Content.Sprite(name + "Cheer2");
             image.sprite = fan.DefaultSprite;
             return fan;
         }

@@ -54,10 +54,10 @@ namespace CrossbarChallenge.Host
             string key = "Cup" + number;
             CupData cup = ScriptableObject.CreateInstance<CupData>();
             cup.name = "CUP " + number;
-            cup.defaultFanSprite = Pieces.Sprite(key + "FansDefault");
-            cup.cheerFanSprite = Pieces.Sprite(key + "FansCheer");
-            cup.BackgroundImage = Pieces.Sprite(key + "Background");
-            cup.CupIcon = Pieces.Sprite(key + "Icon");
+            cup.defaultFanSprite = Content.Sprite(key + "FansDefault");
+            cup.cheerFanSprite = Content.Sprite(key + "FansCheer");
+            cup.BackgroundImage = Content.Sprite(key + "Background");
+            cup.CupIcon = Content.Sprite(key + "Icon");
             cup.GoalSkin = "skin1";
             cup.AllDone = key + "AllDone";
             cup.unlockFlag = key + "Unlocked";
@@ -66,7 +66,7 @@ namespace CrossbarChallenge.Host
             {
                 rounds[i].Done = key + "Round" + (i + 1) + "Done";
                 rounds[i].unlockFlag = key + "Round" + (i + 1) + "Unlocked";
-                rounds[i].timer = Pieces.Sprite(key + "Round" + (i + 1) + "Timer");
+                rounds[i].timer = Content.Sprite(key + "Round" + (i + 1) + "Timer");
             }
             cup.Objectives = rounds;
             return cup;

@@ -32,8 +32,8 @@ namespace CrossbarChallenge.Host
             // The retry offer after a lost round: hidden until a rewarded video is ready.
             RetryVideoAd retry = Wire.Add<RetryVideoAd>("RetryAd", ui);
             retry.RetryButtonBG = Wire.Obj("RetryButtonBG", retry.transform, false);
-            Pieces.Text("RetryText", retry.RetryButtonBG.transform, "WATCH A VIDEO TO RETRY");
-            retry.RetryButton = Pieces.Button("RetryButton", retry.RetryButtonBG.transform).GetComponent<Image>();
+            Scenes.Text("RetryText", retry.RetryButtonBG.transform, "WATCH A VIDEO TO RETRY");
+            retry.RetryButton = Scenes.Button("RetryButton", retry.RetryButtonBG.transform).GetComponent<Image>();
 
             CupPackOpening packOpening = BuildPackOpening(camera, canvas);
 
@@ -47,12 +47,12 @@ namespace CrossbarChallenge.Host
             session.Scrim = Pieces.Scrim("Scrim", ui);
             session.DefaultBallParticles = Pieces.Particles("DefaultBallParticles", world.transform);
             session.BallTrails = Pieces.Trails(world.transform);
-            session.fxSprite = Pieces.Sprite("fxSprite");
-            session.successSprite = Pieces.Sprite("successSprite");
-            session.failureSprite = Pieces.Sprite("failureSprite");
-            session.topBoarder = Pieces.Image("topBoarder", ui);
+            session.fxSprite = Content.Sprite("fxSprite");
+            session.successSprite = Content.Sprite("successSprite");
+            session.failureSprite = Content.Sprite("failureSprite");
+            session.topBoarder = Scenes.Image("topBoarder", ui);
             session.topBoarder.rectTransform.anchoredPosition = new Vector2(0f, 150f);
-            session.bottomBoarder = Pieces.Image("bottomBoarder", ui);
+            session.bottomBoarder = Scenes.Image("bottomBoarder", ui);
             session.bottomBoarder.rectTransform.anchoredPosition = new Vector2(0f, -150f);
             Wire.Fill(session);
             Pieces.MoveChildren(session.transform, ui);
@@ -68,36 +68,36 @@ namespace CrossbarChallenge.Host
             GameObject root = Wire.Obj("PackOpening");
             CupPackOpening opening = root.AddComponent<CupPackOpening>();
             Transform bg;
-            opening.background = Pieces.Image("background", root.transform, false);
+            opening.background = Scenes.Image("background", root.transform, false);
             bg = opening.background.transform;
             opening.scrim = Pieces.Scrim("scrim", bg);
-            opening.cup = Pieces.Image("cup", bg, false);
-            opening.pack = Pieces.Button("pack", bg, false);
-            opening.animatedPack = Pieces.Image("animatedPack", bg, false);
+            opening.cup = Scenes.Image("cup", bg, false);
+            opening.pack = Scenes.Button("pack", bg, false);
+            opening.animatedPack = Scenes.Image("animatedPack", bg, false);
             opening.cardTop = Wire.Obj("cardTop", bg, false);
-            Pieces.Image("cardTopImage", opening.cardTop.transform);
-            opening.rewardCard = Pieces.Image("rewardCard", bg, false);
+            Scenes.Image("cardTopImage", opening.cardTop.transform);
+            opening.rewardCard = Scenes.Image("rewardCard", bg, false);
             Transform card = opening.rewardCard.transform;
-            opening.rewardBall = Pieces.Image("rewardBall", card, false);
-            opening.rewardPlayer = Pieces.Image("rewardPlayer", card, false);
-            opening.rewardCoins = Pieces.Image("rewardCoins", card, false);
-            opening.rewardCoinsText = Pieces.Text("rewardCoinsText", card);
+            opening.rewardBall = Scenes.Image("rewardBall", card, false);
+            opening.rewardPlayer = Scenes.Image("rewardPlayer", card, false);
+            opening.rewardCoins = Scenes.Image("rewardCoins", card, false);
+            opening.rewardCoinsText = Scenes.Text("rewardCoinsText", card);
             opening.rewardCoinsText.gameObject.SetActive(false);
-            opening.backButton = Pieces.Button("backButton", bg, false);
+            opening.backButton = Scenes.Button("backButton", bg, false);
             // The confetti plays the moment the background shows, so it sits on an object active from the start.
             opening.confetti = Pieces.Confetti("confetti", root.transform);
 
             // The shine behind the pack.
             GameObject shine = Wire.Obj("ShineFX", bg);
             ShineFX shineFx = shine.AddComponent<ShineFX>();
-            shineFx.imagesToShine = new[] { Pieces.Image("shine1", shine.transform), Pieces.Image("shine2", shine.transform) };
+            shineFx.imagesToShine = new[] { Scenes.Image("shine1", shine.transform), Scenes.Image("shine2", shine.transform) };
 
             opening.gameplayCamera = camera;
             opening.gameplayCanvas = gameplayCanvas;
-            opening.cup1Sprite = Pieces.Sprite("cup1Sprite");
-            opening.cup2Sprite = Pieces.Sprite("cup2Sprite");
-            opening.cup3Sprite = Pieces.Sprite("cup3Sprite");
-            opening.cup4Sprite = Pieces.Sprite("cup4Sprite");
+            opening.cup1Sprite = Content.Sprite("cup1Sprite");
+            opening.cup2Sprite = Content.Sprite("cup2Sprite");
+            opening.cup3Sprite = Content.Sprite("cup3Sprite");
+            opening.cup4Sprite = Content.Sprite("cup4Sprite");
             // CUP 1 and every re-win pay these coins ("RECEIVE 5000 COINS FOR RE-WINNING THE CUP").
             opening.coinsReward = 5000;
             // CUP 2 gives a ball, CUP 3 and CUP 4 a player: the shop's cup-only items.

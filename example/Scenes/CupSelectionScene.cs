@@ -21,9 +21,9 @@ namespace CrossbarChallenge.Host
             selection.cupCamera = camera;
             selection.cupCanvas = canvas;
             selection.CupDatas = Content.Cups;
-            selection.raysOfLight = Pieces.Image("raysOfLight", ui);
+            selection.raysOfLight = Scenes.Image("raysOfLight", ui);
             selection.Scrim = Pieces.Scrim("Scrim", ui);
-            selection.BackButton = Pieces.Button("BackButton", ui);
+            selection.BackButton = Scenes.Button("BackButton", ui);
 
             // One row of round cards, filled by whichever cup is playable.
             var cards = new CupCardController[4];
@@ -31,8 +31,8 @@ namespace CrossbarChallenge.Host
             for (int i = 0; i < cards.Length; i++)
             {
                 CupCardController card = Wire.Add<CupCardController>("Card" + (i + 1), cardRow.transform);
-                card.plainCard = Pieces.Sprite("plainCard");
-                card.mainCard = Pieces.Sprite("mainCard");
+                card.plainCard = Content.Sprite("plainCard");
+                card.mainCard = Content.Sprite("mainCard");
                 Wire.Fill(card);
                 // Until a cup fills them, the cards show locked.
                 card.locker.SetActive(true);
@@ -47,7 +47,7 @@ namespace CrossbarChallenge.Host
                 cards[i] = card;
             }
 
-            TextMeshProUGUI bottomLabel = Pieces.Text("BottomLabel", ui);
+            TextMeshProUGUI bottomLabel = Scenes.Text("BottomLabel", ui);
 
             var icons = new CupIcon[Content.Cups.Length];
             GameObject iconRow = Wire.Obj("CupIcons", ui);
@@ -57,18 +57,18 @@ namespace CrossbarChallenge.Host
                 icon.CardControllers = cards;
                 icon.BottomLabel = bottomLabel;
                 icon.cupSelection = selection;
-                icon.colorIcon = Pieces.Sprite("colorIcon" + (i + 1));
+                icon.colorIcon = Content.Sprite("colorIcon" + (i + 1));
                 Wire.Fill(icon);
                 // The playable cup in colour, the grey icon while locked (colorIcon once won).
                 icon.cup.AddComponent<Image>().sprite = Content.Cups[i].CupIcon;
-                icon.icon.sprite = Pieces.Sprite("greyIcon" + (i + 1));
+                icon.icon.sprite = Content.Sprite("greyIcon" + (i + 1));
                 icon.tick.SetActive(false);
                 icons[i] = icon;
             }
             selection.CupIcons = icons;
 
             // The first-entry panel: a full-screen button stepping through the reporter's messages.
-            ReporterController reporter = Pieces.Reporter(ui);
+            ReporterController reporter = Scenes.Reporter("Reporter", ui);
             GameObject firstEntry = Pieces.Dialog("cupFirstEntry", ui);
             FirstEntry entry = firstEntry.AddComponent<FirstEntry>();
             entry.Reporter = reporter;

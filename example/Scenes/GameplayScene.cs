@@ -26,13 +26,13 @@ namespace CrossbarChallenge.Host
 
             // The world (kicker, ball template, goal and the objects the ball can touch) and the canvas behind it.
             GameObject world = Wire.Obj("World");
-            Image background = Pieces.Image("BackgroundImage", ui);
+            Image background = Scenes.Image("BackgroundImage", ui);
 
             var banners = new List<Image>();
             float[] bannerX = { -1250f, 0f, 1250f };
             for (int i = 0; i < bannerX.Length; i++)
             {
-                Image banner = Pieces.Image("Banner" + (i + 1), ui);
+                Image banner = Scenes.Image("Banner" + (i + 1), ui);
                 banner.rectTransform.anchoredPosition = new Vector2(bannerX[i], -300f);
                 banner.rectTransform.sizeDelta = new Vector2(1112f, 140f);
                 banners.Add(banner);
@@ -57,7 +57,7 @@ namespace CrossbarChallenge.Host
             ParticleSystem[] trails = Pieces.Trails(world.transform);
 
             // Labels, buttons and dialogs of the session.
-            ReporterController reporter = Pieces.Reporter(ui);
+            ReporterController reporter = Scenes.Reporter("Reporter", ui);
             Pieces.Exclamation(ui);
             Wire.Add<FBLinkSharer>("FBSharer");
             Wire.Add<PopUpAd>("PopUp");
@@ -74,15 +74,15 @@ namespace CrossbarChallenge.Host
             session.HighStreak = highStreak;
             session.BallTrails = trails;
             session.Scrim = Pieces.Scrim("Scrim", ui);
-            session.MultipliersButton = Pieces.Button("MultipliersButton", ui, false);
+            session.MultipliersButton = Scenes.Button("MultipliersButton", ui, false);
 
             GameObject infoDialog = Pieces.Dialog("InfoDialog", ui);
             session.InfoDialog = infoDialog;
             GameObject multipliersDialog = Wire.Obj("MultipliersDialog", ui, false);
-            Pieces.Text("MultipliersText", multipliersDialog.transform,
+            Scenes.Text("MultipliersText", multipliersDialog.transform,
                 "VOLLEY x3   BICYCLE x2   BALLOON x4   BIRD x10");
             session.MultipliersDialog = multipliersDialog;
-            session.MultipliersDialogButton = Pieces.Button("MultipliersDialogButton", multipliersDialog.transform);
+            session.MultipliersDialogButton = Scenes.Button("MultipliersDialogButton", multipliersDialog.transform);
 
             session.Bird1 = Pieces.Flyer("Bird1", FlyingObjectType.Bird);
             session.Bird2 = Pieces.Flyer("Bird2", FlyingObjectType.Bird);
@@ -134,20 +134,15 @@ namespace CrossbarChallenge.Host
         }
     }
 
-    // Small builders shared by the host-B scenes (Gameplay, Tutorial, Cup, CupSelection).
+    // Builders shared by the play scenes (Gameplay, Tutorial, Cup, CupSelection), beside the UI helpers in Scenes.
     internal static class Pieces
     {
-        public static Sprite Sprite(string name)
-        {
-            return (Sprite)Wire.Asset(typeof(Sprite), name);
-        }
-
         public static Sprite[] Sprites(string prefix, int count)
         {
             var sprites = new Sprite[count];
             for (int i = 0; i < count; i++)
             {
-                sprites[i] = Sprite(prefix + (i + 1));
+                sprites[i] = Content.Sprite(prefix + (i + 1));
             }
             return sprites;
         }
@@ -162,28 +157,6 @@ namespace CrossbarChallenge.Host
         public static RectTransform Rect(string name, Transform parent)
         {
             return (RectTransform)Wire.Obj(name, parent).transform;
-        }
-
-        public static Image Image(string name, Transform parent, bool active = true)
-        {
-            GameObject go = Wire.Obj(name, parent, active);
-            Image image = go.AddComponent<Image>();
-            image.sprite = Sprite(name);
-            return image;
-        }
-
-        public static TextMeshProUGUI Text(string name, Transform parent, string text = "")
-        {
-            TextMeshProUGUI label = Wire.Add<TextMeshProUGUI>(name, parent);
-            label.text = text;
-            return label;
-        }
-
-        public static Button Button(string name, Transform parent, bool active = true)
-        {
-            GameObject go = Wire.Obj(name, parent, active);
-            go.AddComponent<Image>();
-            return go.AddComponent<Button>();
         }
 
         // A full-screen dialog: the game closes it through its own Button (GetComponent<Button>()).
@@ -228,17 +201,6 @@ namespace CrossbarChallenge.Host
             GameObject go = Wire.Obj(name, parent);
             go.AddComponent<ParticleSystem>();
             return go.AddComponent<ConfettiController>();
-        }
-
-        // The reporter banner: an Image the game slides (hidden at y -400) with its speech text.
-        public static ReporterController Reporter(Transform parent)
-        {
-            GameObject go = Wire.Obj("Reporter", parent);
-            Image image = go.AddComponent<Image>();
-            image.rectTransform.anchoredPosition = new Vector2(0f, -400f);
-            ReporterController reporter = go.AddComponent<ReporterController>();
-            reporter.speech = Text("speech", go.transform);
-            return reporter;
         }
 
         public static ExclamationController Exclamation(Transform parent)
@@ -300,7 +262,7 @@ namespace CrossbarChallenge.Host
             Set(goal, "PositionAnchor", goalAnchor);
             Set(goal, "CrossbarTransform", crossbar);
             Set(goal, "MainCamera", camera);
-            Set(goal, "HitFx", Image("HitFx", ui));
+            Set(goal, "HitFx", Scenes.Image("HitFx", ui));
 
             Contacts(world);
 
@@ -314,8 +276,8 @@ namespace CrossbarChallenge.Host
             Set(player, "MainCamera", camera);
             Set(player, "ActiveBall", ball);
             Set(player, "Ball", ball);
-            Set(player, "KickFx", Image("KickFx", ui));
-            Set(player, "PlayerShadowImage", Image("PlayerShadowImage", ui));
+            Set(player, "KickFx", Scenes.Image("KickFx", ui));
+            Set(player, "PlayerShadowImage", Scenes.Image("PlayerShadowImage", ui));
             return (goal, ball, player);
         }
 

@@ -19,14 +19,14 @@ namespace CrossbarChallenge.Host
             Transform ui = canvas.transform;
             GameObject world = Wire.Obj("World");
 
-            Image background = Pieces.Image("BackgroundImage", ui);
+            Image background = Scenes.Image("BackgroundImage", ui);
             GameObject cloud = Pieces.Cloud("Cloud1", ui);
-            Image banner = Pieces.Image("Banner1", ui);
+            Image banner = Scenes.Image("Banner1", ui);
 
             var (goal, ball, player) = Pieces.Pitch<TutorialGoalController, TutorialBallController, TutorialPlayerController>(ui, world.transform, camera);
             ball.GetComponent<SpriteRenderer>().sprite = Content.Balls[0].BallSkin;
 
-            ReporterController reporter = Pieces.Reporter(ui);
+            ReporterController reporter = Scenes.Reporter("Reporter", ui);
             Pieces.Exclamation(ui);
 
             TutorialSessionManager session = Wire.Add<TutorialSessionManager>("TutorialSessionManager");
@@ -39,31 +39,31 @@ namespace CrossbarChallenge.Host
             session.crossbar = goal.CrossbarTransform.gameObject;
             session.DefaultBallParticles = Pieces.Particles("DefaultBallParticles", world.transform);
             session.Scrim = Pieces.Scrim("Scrim", ui);
-            session.MultipliersButton = Pieces.Button("MultipliersButton", ui, false);
+            session.MultipliersButton = Scenes.Button("MultipliersButton", ui, false);
             // The dimmer behind the reporter: a full-screen button that moves the steps on.
-            session.ReporterBG = Pieces.Button("ReporterBG", ui, false);
+            session.ReporterBG = Scenes.Button("ReporterBG", ui, false);
 
             // The objectives dialog of the tutorial shows three fixed goals (the tutorial loads no country).
             GameObject infoDialog = Pieces.Dialog("InfoDialog", ui);
-            Pieces.Text("Objective1", infoDialog.transform, "Hit the bar\n3 times");
-            Pieces.Text("Objective2", infoDialog.transform, "Reach a\nstreak of 2");
-            Pieces.Text("Objective3", infoDialog.transform, "Hit the bar\nwith 1\nvolley shots");
-            Pieces.Text("RewardText1", infoDialog.transform, "FOR 50");
-            Pieces.Text("RewardText2", infoDialog.transform, "FOR 100");
-            Pieces.Text("RewardText3", infoDialog.transform, "FOR 200");
+            Scenes.Text("Objective1", infoDialog.transform, "Hit the bar\n3 times");
+            Scenes.Text("Objective2", infoDialog.transform, "Reach a\nstreak of 2");
+            Scenes.Text("Objective3", infoDialog.transform, "Hit the bar\nwith 1\nvolley shots");
+            Scenes.Text("RewardText1", infoDialog.transform, "FOR 50");
+            Scenes.Text("RewardText2", infoDialog.transform, "FOR 100");
+            Scenes.Text("RewardText3", infoDialog.transform, "FOR 200");
             session.InfoDialog = infoDialog;
 
             GameObject multipliersDialog = Wire.Obj("MultipliersDialog", ui, false);
-            Pieces.Text("MultipliersText", multipliersDialog.transform,
+            Scenes.Text("MultipliersText", multipliersDialog.transform,
                 "VOLLEY x3   BICYCLE x2   BALLOON x4   BIRD x10");
             session.MultipliersDialog = multipliersDialog;
-            session.MultipliersDialogButton = Pieces.Button("MultipliersDialogButton", multipliersDialog.transform);
+            session.MultipliersDialogButton = Scenes.Button("MultipliersDialogButton", multipliersDialog.transform);
 
             // The hint graphics the steps show and animate.
-            session.Arrow = Pieces.Image("Arrow", ui, false).gameObject;
-            session.finger = Pieces.Image("finger", ui, false);
-            session.TapFinger = Pieces.Image("TapFinger", ui, false);
-            session.TapTarget = Pieces.Image("TapTarget", ui, false);
+            session.Arrow = Scenes.Image("Arrow", ui, false).gameObject;
+            session.finger = Scenes.Image("finger", ui, false);
+            session.TapFinger = Scenes.Image("TapFinger", ui, false);
+            session.TapTarget = Scenes.Image("TapTarget", ui, false);
 
             Wire.Fill(session);
             Pieces.MoveChildren(session.transform, ui);
