@@ -3,10 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Spine.Unity;
 using TMPro;
 using UnityEngine;
@@ -504,48 +502,19 @@ namespace CrossbarChallenge.Host
             return text.Replace("\n", " ").Replace("\r", "");
         }
 
-        // Every saved value, read from the PlayerPrefs file ("key<TAB>type<TAB>value" lines).
+        // Every saved value, sorted by key.
         void Prefs()
         {
-            string path = PlayerPrefs.FilePath;
-            if (!File.Exists(path))
+            List<string> lines = PlayerPrefs.All.Select(pair => pair.Key + " = " + pair.Value).ToList();
+            lines.Sort(StringComparer.Ordinal);
+            if (lines.Count == 0)
             {
                 Print("(no saved values)");
-                return;
             }
-            List<string> lines = new List<string>();
-            foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
-            {
-                string[] parts = line.Split('\t');
-                if (parts.Length == 3)
-                {
-                    lines.Add(Unescape(parts[0]) + " = " + Unescape(parts[2]));
-                }
-            }
-            lines.Sort(StringComparer.Ordinal);
             foreach (string line in lines)
             {
                 Print("  " + line);
             }
-        }
-
-        static string Unescape(string s)
-        {
-            StringBuilder sb = new StringBuilder(s.Length);
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '\\' && i + 1 < s.Length)
-                {
-                    char n = s[++i];
-                    sb.Append(n == 't' ? "\t" : n == 'n' ? "\\n" : n == 'r' ? "\\r" : n.ToString());
-                }
-                else
-                {
-                    sb.Append(c);
-                }
-            }
-            return sb.ToString();
         }
     }
 }

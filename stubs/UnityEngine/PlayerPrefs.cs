@@ -15,13 +15,16 @@ namespace UnityEngine
         static Dictionary<string, (char type, string value)> values;
         static string path;
 
-        // Not in Unity: the file the values are kept in.
-        public static string FilePath
+        // Not in Unity: every saved key with its value, for the host's "prefs" command.
+        public static IEnumerable<KeyValuePair<string, string>> All
         {
             get
             {
                 Ensure();
-                return path;
+                foreach (KeyValuePair<string, (char type, string value)> pair in values)
+                {
+                    yield return new KeyValuePair<string, string>(pair.Key, pair.Value.value);
+                }
             }
         }
 
