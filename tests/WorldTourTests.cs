@@ -172,6 +172,16 @@ namespace CrossbarChallenge.Tests
         }
 
         [Fact]
+        public void ABounceOntoTheBarAfterTheKickCompletedStillCounts()
+        {
+            Launch();
+            Play();
+            Do(Kick, "wait 0.5", "hit ground", "hit goal front");
+            AssertNoScriptErrors();
+            Assert.Equal("1", Find<GameSessionController>().BestStreakCountLabel.text);
+        }
+
+        [Fact]
         public void ObjectivesCountClaimOnceAndTheFirstThreeUnlockTheNextCountry()
         {
             Launch();

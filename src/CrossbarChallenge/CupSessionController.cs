@@ -557,7 +557,7 @@ namespace CrossbarChallenge
                 bicycleStreakAmount++;
             }
 
-            lastKickType = currentBall.KickType;
+            lastKickType = ball.KickType;
 
 			GlobalContext.SignalManager.Invoke<PlaySound>("clap");
 

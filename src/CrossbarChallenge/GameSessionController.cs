@@ -904,9 +904,7 @@ namespace CrossbarChallenge
 				bicycleStreakAmount = 0;
 			}
 
-			// currentBall, not the ball argument, is read here; it is null if the hit arrives
-			// after the kick completed.
-			lastKickType = currentBall.KickType;
+			lastKickType = ball.KickType;
 			if (streakCount > bestStreak)
 			{
 				bestStreak = streakCount;
@@ -1152,8 +1150,7 @@ namespace CrossbarChallenge
 				coinValue = PlayerPrefs.GetInt(GameData.BallCoinMultiplier, 0) * coinValue;
 			}
 				
-			// As on a bird hit, currentBall must still be set when this signal arrives.
-			lastKickType = currentBall.KickType;
+			lastKickType = ball.KickType;
 			if (streakCount > bestStreak)
 			{
 				bestStreak = streakCount;
