@@ -154,8 +154,43 @@ namespace CrossbarChallenge.Host
                 Print("no button " + name);
                 return;
             }
-            button.onClick.Invoke();
+            GameObject cover = CoverAbove(button.gameObject);
+            if (cover != null)
+            {
+                Print(cover.name + " took the tap");
+                button = cover.GetComponent<Button>();
+            }
+            if (button != null && button.enabled && button.interactable)
+            {
+                try
+                {
+                    button.onClick.Invoke();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             EngineHost.Step();
+        }
+
+        // A full-screen overlay that is up and drawn above go (later in its canvas, not inside go): it takes
+        // the tap where a finger would press go. Overlays are Graphics stretched over their canvas (Scenes.Cover).
+        static GameObject CoverAbove(GameObject go)
+        {
+            bool passed = false;
+            foreach (Transform t in go.transform.root.GetComponentsInChildren<Transform>())
+            {
+                passed = passed || t == go.transform;
+                RectTransform r = t as RectTransform;
+                Graphic g = t.GetComponent<Graphic>();
+                if (passed && !t.IsChildOf(go.transform) && r != null && r.anchorMin == Vector2.zero && r.anchorMax == Vector2.one
+                    && g != null && g.enabled && g.raycastTarget && Visible(t.gameObject, true))
+                {
+                    return t.gameObject;
+                }
+            }
+            return null;
         }
 
         // The pressable button with that name: the active scene's first, then any loaded scene's.
@@ -418,7 +453,7 @@ namespace CrossbarChallenge.Host
                     continue;
                 }
                 TextMeshProUGUI text = go.GetComponent<TextMeshProUGUI>();
-                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && ButtonAbove(go) == null)
+                if (text != null && text.enabled && text.color.a > 0f && !string.IsNullOrEmpty(text.text) && ButtonAbove(go) == null)
                 {
                     Print("  text " + go.name + ": " + Flat(text.text));
                 }
@@ -462,7 +497,7 @@ namespace CrossbarChallenge.Host
                     continue;
                 }
                 TextMeshProUGUI caption = t.GetComponent<TextMeshProUGUI>();
-                if (caption != null && caption.enabled && !string.IsNullOrEmpty(caption.text))
+                if (caption != null && caption.enabled && caption.color.a > 0f && !string.IsNullOrEmpty(caption.text))
                 {
                     captions.Add(Flat(caption.text));
                 }

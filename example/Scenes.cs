@@ -37,6 +37,16 @@ namespace CrossbarChallenge.Host
             return i;
         }
 
+        // Stretches a full-screen overlay (a dialog's background, a dimmer) over its canvas: the host's taps
+        // land on it while it is up and drawn above the tapped button.
+        public static T Cover<T>(T overlay) where T : Component
+        {
+            RectTransform r = (RectTransform)overlay.transform;
+            r.anchorMin = Vector2.zero;
+            r.anchorMax = Vector2.one;
+            return overlay;
+        }
+
         // An Image that is also pressed as a button (dialog backgrounds that close on a tap).
         public static Image ImageButton(string name, Transform parent, bool active = true)
         {

@@ -98,6 +98,7 @@ namespace CrossbarChallenge.Tests
         [Fact]
         public void ACardStartsItsRoundAndAHitWinsItAndUnlocksTheNext()
         {
+            SavedAt(1, 1);
             Launch();
             PlayRound();
             CupSessionController session = Session;

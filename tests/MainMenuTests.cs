@@ -159,6 +159,7 @@ namespace CrossbarChallenge.Tests
         [Fact]
         public void LeaderboardsSignInAndShowTheScoresReportedOnLeavingPlay()
         {
+            Saved(GameData.FirstGameEntry, "no", GameData.FirstWorldmapEntry, "no");
             Launch();
             Do("wait 3");
             Assert.False(Printed("Login Sucess"));

@@ -191,7 +191,8 @@ namespace CrossbarChallenge.Tests
         public void HelpOnTheMenuStartsTheTutorialAgainFromTheWelcome()
         {
             Launch(firstLaunch: true);
-            Walk(0, 9);
+            // The back button is pressed while the dimmer is away (it covers the screen).
+            Walk(0, 8);
             Do("tap BackButton", "wait 1");
             Assert.Equal("MainMenu", ActiveScene);
 
@@ -200,10 +201,10 @@ namespace CrossbarChallenge.Tests
             Assert.False(Find<MainMenu>().menuCanvas.activeSelf);
             says.Clear();
             streaks.Clear();
-            Walk(0, 7);
-            Assert.Equal(Steps.Take(7).Select(s => s.Says), says);
-            Assert.Equal(new[] { "0", "0", "0", "0", "0", "0", "1" }, streaks);
-            Assert.Equal(3, PlayerPrefs.GetInt(GameData.TotalHit));
+            Walk(0, 8);
+            Assert.Equal(Steps.Take(8).Select(s => s.Says), says);
+            Assert.Equal(new[] { "0", "0", "0", "0", "0", "0", "1", "1" }, streaks);
+            Assert.Equal(2, PlayerPrefs.GetInt(GameData.TotalHit));
 
             // The menu music is started only on the first way back.
             GlobalContext.SignalManager.Invoke<PlayLoop>("cupambience");

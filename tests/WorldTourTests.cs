@@ -85,9 +85,10 @@ namespace CrossbarChallenge.Tests
             Do("wait 1.5");
         }
 
+        // The first visit's messages cover the map until they are tapped through.
         void Play()
         {
-            Do("wait 3", "tap worldTour", "wait 1", "tap PlayButton", "wait 3");
+            Do("wait 3", "tap worldTour", "wait 1", "tap FirstEntry", "tap FirstEntry", "tap FirstEntry", "tap PlayButton", "wait 3");
         }
 
         [Fact]
@@ -96,7 +97,7 @@ namespace CrossbarChallenge.Tests
             Launch();
             UnityEngine.Random.InitState(1);
             // The country's bundle loads, the kicker runs in, then input turns on.
-            Do("wait 3", "tap worldTour", "wait 1", "tap PlayButton", "wait 0.5");
+            Do("wait 3", "tap worldTour", "wait 1", "tap FirstEntry", "tap FirstEntry", "tap FirstEntry", "tap PlayButton", "wait 0.5");
             GameSessionController session = Find<GameSessionController>();
             PlayerController player = Find<PlayerController>();
             SkeletonAnimation kicker = player.GetComponent<SkeletonAnimation>();
@@ -153,7 +154,7 @@ namespace CrossbarChallenge.Tests
             Assert.True(session.GamePlayCanvas.activeSelf);
 
             // A bird hit scores as a hit (the kick comes first); the back button banks and returns to the map.
-            for (int i = 0; i < 30 && GameObject.Find("Bird1(Clone)") == null; i++)
+            for (int i = 0; i < 100 && GameObject.Find("Bird1(Clone)") == null; i++)
             {
                 Do("wait 10");
             }
@@ -324,7 +325,7 @@ namespace CrossbarChallenge.Tests
         public void MissesShowTheAdEveryTwentiethAndABonusEventPaysFiveTimes()
         {
             Launch();
-            UnityEngine.Random.InitState(6);
+            UnityEngine.Random.InitState(42);
             Play();
             GameSessionController session = Find<GameSessionController>();
             // A miss has a 1 in 20 chance to start a bonus event; with this seed the first one does.
@@ -352,7 +353,7 @@ namespace CrossbarChallenge.Tests
         public void AnUnknownBundleOrNoneLoadsNothing()
         {
             Launch();
-            Do("wait 3", "tap worldTour", "wait 1");
+            Do("wait 3", "tap worldTour", "wait 1", "tap FirstEntry", "tap FirstEntry", "tap FirstEntry");
             WorldMapScreen map = Find<WorldMapScreen>();
             map.LoadLevelAssetBundle("country9");
             Do("wait 1");

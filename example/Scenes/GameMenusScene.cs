@@ -40,7 +40,7 @@ namespace CrossbarChallenge.Host
             map.TotalCoinsLabel = Scenes.Text("TotalCoinsLabel", root);
 
             // Stats dialog: tapping it closes it; its StatsDialog fills the totals when it opens.
-            map.statsDialog = Scenes.ImageButton("statsDialog", root, false);
+            map.statsDialog = Scenes.Cover(Scenes.ImageButton("statsDialog", root, false));
             Transform stats = map.statsDialog.transform;
             Scenes.Text("hitsCaption", stats, "CROSSBAR HITS");
             Scenes.Text("volleysCaption", stats, "VOLLEYS");
@@ -55,7 +55,7 @@ namespace CrossbarChallenge.Host
             ReporterController reporter = Scenes.Reporter("Reporter", root);
 
             // First visit: a tappable panel that walks through the messages, then hides itself and the reporter.
-            Image firstEntryPanel = Scenes.ImageButton("FirstEntry", root, false);
+            Image firstEntryPanel = Scenes.Cover(Scenes.ImageButton("FirstEntry", root, false));
             FirstEntry firstEntry = firstEntryPanel.gameObject.AddComponent<FirstEntry>();
             firstEntry.Reporter = reporter;
             firstEntry.messages = new[]

@@ -97,6 +97,8 @@ namespace CrossbarChallenge.Host
 
             Wire.Fill(session);
             Pieces.MoveChildren(session.transform, ui);
+            // The session's buttons are drawn above the medal dialog, and so is the button shown with it.
+            session.MultipliersButton.transform.SetAsLastSibling();
             session.BestStreakLabel.text = "BEST";
             session.CoinPlusLabel.text = "+1";
             session.FanPlusLabel.text = "+1";
@@ -147,9 +149,10 @@ namespace CrossbarChallenge.Host
             return sprites;
         }
 
+        // A play screen's canvas: hidden until the game shows it.
         public static GameObject Canvas(string name)
         {
-            GameObject go = Wire.Obj(name);
+            GameObject go = Wire.Obj(name, null, false);
             go.AddComponent<Canvas>();
             return go;
         }
@@ -163,7 +166,7 @@ namespace CrossbarChallenge.Host
         public static GameObject Dialog(string name, Transform parent)
         {
             GameObject go = Wire.Obj(name, parent, false);
-            go.AddComponent<Image>();
+            Scenes.Cover(go.AddComponent<Image>());
             go.AddComponent<Button>();
             return go;
         }

@@ -55,7 +55,7 @@ namespace CrossbarChallenge.Host
             Scenes.Label(rewardButton, "+500 COINS");
 
             // Options menu: a full-screen image that closes when tapped, with its buttons and toggles.
-            menu.optionsMenu = Scenes.ImageButton("optionsMenu", canvas, false);
+            menu.optionsMenu = Scenes.Cover(Scenes.ImageButton("optionsMenu", canvas, false));
             Transform options = menu.optionsMenu.transform;
             menu.optionLikeButton = MenuButton("optionLikeButton", options, "LIKE US");
             menu.optionTweetButton = MenuButton("optionTweetButton", options, "TWEET +500");

@@ -41,7 +41,7 @@ namespace CrossbarChallenge.Host
             session.Scrim = Pieces.Scrim("Scrim", ui);
             session.MultipliersButton = Scenes.Button("MultipliersButton", ui, false);
             // The dimmer behind the reporter: a full-screen button that moves the steps on.
-            session.ReporterBG = Scenes.Button("ReporterBG", ui, false);
+            session.ReporterBG = Scenes.Cover(Scenes.Button("ReporterBG", ui, false));
 
             // The objectives dialog of the tutorial shows three fixed goals (the tutorial loads no country).
             GameObject infoDialog = Pieces.Dialog("InfoDialog", ui);
@@ -67,6 +67,9 @@ namespace CrossbarChallenge.Host
 
             Wire.Fill(session);
             Pieces.MoveChildren(session.transform, ui);
+            // As in Gameplay, with the dimmer drawn over all of them.
+            session.MultipliersButton.transform.SetAsLastSibling();
+            session.ReporterBG.transform.SetAsLastSibling();
             session.StreakLabel.text = "0";
             session.CoinAmountLabel.text = "0";
             session.FanAmountLabel.text = "0";

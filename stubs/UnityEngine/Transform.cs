@@ -53,7 +53,7 @@ namespace UnityEngine
             return children.ToArray().GetEnumerator();
         }
 
-        internal bool IsChildOf(Transform other)
+        public bool IsChildOf(Transform other)
         {
             for (Transform t = this; t != null; t = t.parentTransform)
             {
@@ -87,6 +87,16 @@ namespace UnityEngine
                 t = next;
             }
             return t;
+        }
+
+        // Moves it to the end of its parent's children (drawn above its siblings).
+        public void SetAsLastSibling()
+        {
+            if (parentTransform != null)
+            {
+                parentTransform.children.Remove(this);
+                parentTransform.children.Add(this);
+            }
         }
 
         public void SetParent(Transform p)
