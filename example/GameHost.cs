@@ -453,7 +453,7 @@ namespace CrossbarChallenge.Host
                     continue;
                 }
                 TextMeshProUGUI text = go.GetComponent<TextMeshProUGUI>();
-                if (text != null && text.enabled && text.color.a > 0f && !string.IsNullOrEmpty(text.text) && ButtonAbove(go) == null)
+                if (Shows(text) && ButtonAbove(go) == null)
                 {
                     Print("  text " + go.name + ": " + Flat(text.text));
                 }
@@ -497,7 +497,7 @@ namespace CrossbarChallenge.Host
                     continue;
                 }
                 TextMeshProUGUI caption = t.GetComponent<TextMeshProUGUI>();
-                if (caption != null && caption.enabled && caption.color.a > 0f && !string.IsNullOrEmpty(caption.text))
+                if (Shows(caption))
                 {
                     captions.Add(Flat(caption.text));
                 }
@@ -509,6 +509,12 @@ namespace CrossbarChallenge.Host
             }
             return (captions.Count > 0 ? " [" + string.Join(" | ", captions) + "]" : "")
                 + (pictures.Count > 0 ? " {" + string.Join(", ", pictures) + "}" : "");
+        }
+
+        // A text that is drawn: enabled, not faded out, not empty.
+        static bool Shows(TextMeshProUGUI text)
+        {
+            return text != null && text.enabled && text.color.a > 0f && !string.IsNullOrEmpty(text.text);
         }
 
         // The object's name, and the sprite's when it shows another one.
