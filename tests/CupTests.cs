@@ -127,6 +127,19 @@ namespace CrossbarChallenge.Tests
         }
 
         [Fact]
+        public void LeavingDuringTheDelayAfterAWinDoesNotEndTheNextRound()
+        {
+            SavedAt(1, 1);
+            Launch();
+            PlayRound();
+            Do(KickHit[0], "wait 0.3", "hit goal front", "wait 0.5", "tap BackButton", "wait 0.5", "tap playNow", "wait 2.5");
+            Assert.Equal("Cup", ActiveScene);
+            Assert.Equal("CUP 1 ROUND 2", Session.leftScreenLabel.text);
+            Assert.Equal("done", Pref("Cup1Round1Done"));
+            AssertNoScriptErrors();
+        }
+
+        [Fact]
         public void HitsCountByTheObjectiveTypeAndOnlyTheDecidingKickIsSlowed()
         {
             // CUP 1 round 2, a streak of 2: the first kick at full speed, a miss ends the streak and the slow motion.
@@ -134,7 +147,11 @@ namespace CrossbarChallenge.Tests
             Launch();
             PlayRound();
             CupSessionController session = Session;
-            Do(Kick, "wait 0.3");
+            // A harder swipe kicks harder; the soft kick misses.
+            Do("swipe 150 50 0.3", "wait 0.3");
+            float soft = Find<CupPlayerController>().ActiveBall.RigidBody2D.velocity.x;
+            Do("hit ground", "wait 2", Kick, "wait 0.3");
+            Assert.True(Find<CupPlayerController>().ActiveBall.RigidBody2D.velocity.x > soft);
             Assert.Equal(1f, Time.timeScale);
             Do("hit goal front", "wait 2");
             Assert.Equal("1/2", session.rightScreenCount.text);

@@ -26,6 +26,17 @@ namespace CrossbarChallenge.Tests
         }
 
         [Fact]
+        public void TheRaysTurnOnTheMenuTheShopAndTheCupSelection()
+        {
+            Launch();
+            Do("wait 3", "tap shop", "wait 1");
+            Assert.NotEqual(0f, Find<MainMenu>().rays.transform.eulerAngles.z, 0);
+            Assert.NotEqual(0f, Find<ShopManager>().rays.transform.eulerAngles.z, 0);
+            Do("tap BackButton", "wait 1", "tap cupChallenge", "wait 1");
+            Assert.NotEqual(0f, Find<CupSelection>().raysOfLight.transform.eulerAngles.z, 0);
+        }
+
+        [Fact]
         public void FreePackOpeningShinesThenThrowsConfetti()
         {
             Saved(GameData.FirstGameEntry, "no", GameData.PackUnlockTime, Convert.ToString(DateTime.Now.AddMinutes(-1)));

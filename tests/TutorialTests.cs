@@ -141,6 +141,7 @@ namespace CrossbarChallenge.Tests
             TutorialBallController kicked = Player.ActiveBall;
             Do(Kick, "wait 0.5");
             Assert.Equal(KickType.Kick, kicked.KickType);
+            float hard = kicked.RigidBody2D.velocity.x;
             Assert.True(Session.DefaultBallParticles.isPlaying);
             Do("hit ground", "wait 1.5");
             Assert.True(kicked == null);
@@ -151,8 +152,11 @@ namespace CrossbarChallenge.Tests
             Assert.Null(Says);
 
             // Off the screen: the ball goes at once, the step still waits.
+            // A softer swipe kicks softer.
             kicked = Player.ActiveBall;
-            Do(Kick, "wait 0.5", "hit kill");
+            Do("swipe 150 50 0.3", "wait 0.5");
+            Assert.True(kicked.RigidBody2D.velocity.x < hard);
+            Do("hit kill");
             Assert.True(kicked == null);
             Do("wait 1.5");
             Assert.Null(Says);

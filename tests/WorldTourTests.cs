@@ -61,6 +61,10 @@ namespace CrossbarChallenge.Tests
             Assert.False(map.FirstEntry.activeSelf);
             Do("key escape");
             Assert.Equal("MainMenu", ActiveScene);
+
+            // A location with no pin of its own is passed over.
+            japan.Pin = null;
+            map.ShowUnlockedPins();
             AssertNoScriptErrors();
         }
 
@@ -169,6 +173,19 @@ namespace CrossbarChallenge.Tests
 
             Do("tap PlayButton", "wait 3", "key escape", "wait 1");
             Assert.Equal("GameMenus", ActiveScene);
+            AssertNoScriptErrors();
+        }
+
+        [Fact]
+        public void AHarderSwipeKicksHarder()
+        {
+            Launch();
+            Play();
+            PlayerController player = Find<PlayerController>();
+            Do("swipe 150 50 0.3", "wait 0.3");
+            float soft = player.ActiveBall.RigidBody2D.velocity.x;
+            Do("hit ground", "wait 1.5", Kick, "wait 0.3");
+            Assert.True(player.ActiveBall.RigidBody2D.velocity.x > soft);
             AssertNoScriptErrors();
         }
 
@@ -360,6 +377,14 @@ namespace CrossbarChallenge.Tests
             Assert.True(Printed("Failed to load AssetBundle!"));
             Assert.True(map.gameObject.activeSelf);
             Assert.NotEqual("Country1Background", Find<GameSessionController>().BackgroundImage.sprite.name);
+
+            // Play on a bundle that fails to load leaves the map ready to play again.
+            map.CurrentLocation.AssetBundleName = "country9";
+            Do("tap PlayButton", "wait 1");
+            Assert.Equal("GameMenus", ActiveScene);
+            Assert.True(map.PlayButton.enabled);
+            Assert.False(map.Scrim.blocksRaycasts);
+            Assert.Equal(0f, map.Scrim.alpha);
 
             map.CurrentLocation.AssetBundleName = "";
             Do("tap PlayButton", "wait 1");

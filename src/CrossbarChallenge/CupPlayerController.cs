@@ -34,6 +34,7 @@ namespace CrossbarChallenge
         private Vector2 startBallPosition;
         private Vector3 startBallScale;
         private float aspectRatio;
+        private float speedDivisor;
         private float pixelWidth;
         private float pixelHeight;
         private SkeletonAnimation skeletonAnimation;
@@ -177,12 +178,12 @@ namespace CrossbarChallenge
             // For example, a 1080-pixel-wide screen with the ball at x = 200 gives 540 - 200 =
             // 340.
             MaxSwipeLength = centerScreen - screenPoint.x;
-            // This overrides the serialized MaxSpeed. On portrait screens it is scaled down, for
-            // example 21 * 0.5625 ≈ 11.8 at 9:16.
-            MaxSpeed = 21f;
+            // The swipe speed divisor; MaxSpeed stays the cap on a kick's speed. On portrait
+            // screens it is scaled down, for example 21 * 0.5625 ≈ 11.8 at 9:16.
+            speedDivisor = 21f;
             if (MainCamera.aspect < 1f)
             {
-                MaxSpeed *= MainCamera.aspect;
+                speedDivisor *= MainCamera.aspect;
             }
 
             Debug.Log("Pixel Width:" + MainCamera.pixelWidth + " MaxSpeed:" + MaxSpeed +
@@ -246,10 +247,10 @@ namespace CrossbarChallenge
             {
                 float distance = Mathf.Min(swipe.magnitude, MaxSwipeLength);
 
-                // The clamped swipe length is divided by MaxSpeed and by the duration. For
+                // The clamped swipe length is divided by speedDivisor and by the duration. For
                 // example, 340 / 21 / 0.2 ≈ 81, which after the 1.2 boost becomes about 97.
                 // MinSpeed is applied last, so slow swipes still get at least 40.
-                float speed = distance / MaxSpeed / time;
+                float speed = distance / speedDivisor / time;
                 speed = Mathf.Min(speed, MaxSpeed);
                 speed *= 1.2f; // to allow harsher swipes a bit more of the max range
                 Debug.Log("speed:" + speed + " swipe.x=" + swipe.x + " swipe.y=" + swipe.y);

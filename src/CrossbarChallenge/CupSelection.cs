@@ -32,7 +32,7 @@ namespace CrossbarChallenge
             BackButton.onClick.RemoveAllListeners();
             BackButton.onClick.AddListener(OnBackButtonClicked);
             // SetSpeedBased makes the 10 a speed in degrees per second, so one turn takes 36 s.
-            raysOfLight.transform.DORotate(new Vector3(0, 0, -360), 10, RotateMode.Fast).SetLoops(-1).SetEase(Ease.Linear)
+            raysOfLight.transform.DORotate(new Vector3(0, 0, -360), 10, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear)
                 .SetSpeedBased();
         }        
 

@@ -172,9 +172,10 @@ namespace CrossbarChallenge
             Scene currentSceneFN = SceneManager.GetSceneByName("CupSelection");
             SceneManager.SetActiveScene(currentSceneFN);
             GlobalContext.SignalManager.Invoke<StartCupSelection>(this);
-            // Stops the countdown and stats loops. Calls already scheduled with Invoke are not
-            // cancelled by this.
+            // Stops the countdown and stats loops and a delayed exit still pending, so it cannot
+            // fire in the next round.
             StopAllCoroutines();
+            CancelInvoke("OnBackButton");
         }
 
         private void OnEnable()
@@ -368,6 +369,7 @@ namespace CrossbarChallenge
             balloonBicycleAmount = 0;
             bicycleStreakAmount = 0;
             volleyStreakAmount = 0;
+            lastKickType = KickType.None;
             success = false;
             failed = false;
             isRetryUsed = false;
@@ -425,6 +427,7 @@ namespace CrossbarChallenge
             balloonBicycleAmount = 0;
             bicycleStreakAmount = 0;
             volleyStreakAmount = 0;
+            lastKickType = KickType.None;
             success = false;
             failed = false;
 

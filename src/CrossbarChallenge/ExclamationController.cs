@@ -33,8 +33,10 @@ namespace CrossbarChallenge
             // Random.Range with ints excludes the max, so the index stays within 0..Length-1; an
             // empty array would throw here.
             image.sprite = exclamations[(UnityEngine.Random.Range(0, this.exclamations.Length))];
-            // Resets the start to x=140 so a second hit mid-animation restarts the slide instead
-            // of continuing from wherever it was.
+            // Stops the last hit's tweens and resets the start to x=140 so a second hit
+            // mid-animation restarts the slide instead of continuing from wherever it was.
+            image.DOKill();
+            image.rectTransform.DOKill();
             image.rectTransform.anchoredPosition = new Vector2(140, image.rectTransform.anchoredPosition.y);
             image.DOFade(1, 0.3f);
             image.rectTransform.DOAnchorPosX(0, 0.3f, true);
@@ -49,6 +51,8 @@ namespace CrossbarChallenge
         public void OnBallHitCrossbarSignal(TutorialBallController ball)
         {
             image.sprite = exclamations[(UnityEngine.Random.Range(0, this.exclamations.Length))];
+            image.DOKill();
+            image.rectTransform.DOKill();
             image.rectTransform.anchoredPosition = new Vector2(140, image.rectTransform.anchoredPosition.y);
             image.DOFade(1, 0.3f);
             image.rectTransform.DOAnchorPosX(0, 0.3f, true);
@@ -61,6 +65,8 @@ namespace CrossbarChallenge
         public void OnBallHitCrossbarSignal(CupBallController ball)
         {
             image.sprite = exclamations[(UnityEngine.Random.Range(0, this.exclamations.Length))];
+            image.DOKill();
+            image.rectTransform.DOKill();
             image.rectTransform.anchoredPosition = new Vector2(140, image.rectTransform.anchoredPosition.y);
             image.DOFade(1, 0.3f);
             image.rectTransform.DOAnchorPosX(0, 0.3f, true);

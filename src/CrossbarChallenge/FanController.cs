@@ -48,8 +48,9 @@ namespace CrossbarChallenge
             
                 int addedJumpPower = Random.Range(5, 30);
                 
-                // From() starts 5 to 29 units above the resting position and eases back down, so
-                // the fan drops into place.
+                // A jump still running is finished first; From() then starts 5 to 29 units above
+                // the resting position and eases back down, so the fan drops into place.
+                GetComponent<RectTransform>().DOKill(true);
                 GetComponent<RectTransform>().DOAnchorPosY(anchoredPosition.y + addedJumpPower, 0.35f).SetEase(Ease.InCubic)
                     .From();
             }

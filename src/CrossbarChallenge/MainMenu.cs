@@ -78,7 +78,7 @@ namespace CrossbarChallenge
             }).SetDelay(2f);
 
             // Speed-based, so 10 means degrees per second, one turn in about 36 s, looped forever.
-            rays.transform.DORotate(new Vector3(0f, 0f, -360f), 10.0f, RotateMode.Fast).SetSpeedBased(true).SetEase(Ease.Linear).SetLoops(-1);
+            rays.transform.DORotate(new Vector3(0f, 0f, -360f), 10.0f, RotateMode.FastBeyond360).SetSpeedBased(true).SetEase(Ease.Linear).SetLoops(-1);
             BounceUIBall();
 
             rate.onClick.RemoveAllListeners();

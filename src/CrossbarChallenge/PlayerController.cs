@@ -48,6 +48,7 @@ namespace CrossbarChallenge
         private Vector3 startBallScale;
 
         private float aspectRatio;
+        private float speedDivisor;
         private float pixelWidth;
         private float pixelHeight;
 
@@ -212,14 +213,14 @@ namespace CrossbarChallenge
             // The longest swipe counted is the pixel gap from the ball to the screen centre.
             MaxSwipeLength = centerScreen - screenPoint.x;
 
-            // The inspector value is overridden here; 21 is the divisor used in the swipe speed
-            // formula.
-            MaxSpeed = 21f;
+            // 21 is the divisor used in the swipe speed formula; MaxSpeed stays the cap on a kick's
+            // speed.
+            speedDivisor = 21f;
 
             if (MainCamera.aspect < 1f)
             {
-                // portrait, scale down max speed
-                MaxSpeed *= MainCamera.aspect;
+                // portrait, scale down the divisor
+                speedDivisor *= MainCamera.aspect;
             }
 
             Debug.Log("Pixel Width:" + MainCamera.pixelWidth + " MaxSpeed:" + MaxSpeed + " Aspect Ratio:" + MainCamera.aspect);
@@ -295,9 +296,9 @@ namespace CrossbarChallenge
             if (time > MinDuration && swipe.x > 0 && isActiveBallInPosition)
             {
                 float distance = Mathf.Min(swipe.magnitude, MaxSwipeLength);
-                // Example: 300 px in 0.5 s with MaxSpeed 21 gives 300/21/0.5 ≈ 28.6, times 1.2 ≈
+                // Example: 300 px in 0.5 s with the divisor 21 gives 300/21/0.5 ≈ 28.6, times 1.2 ≈
                 // 34.3, then raised to MinSpeed 40.
-                float speed = distance / MaxSpeed / time;
+                float speed = distance / speedDivisor / time;
 
                 // clamp speed to max speed
                 speed = Mathf.Min(speed, MaxSpeed);

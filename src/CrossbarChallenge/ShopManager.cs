@@ -112,7 +112,7 @@ namespace CrossbarChallenge
             Scrim.alpha = 0f;
             // Speed based: 10 means 10 degrees per second, so a full turn takes 36 s. Loops -1
             // repeats it forever.
-            rays.transform.DORotate(new Vector3(0f, 0f, -360f), 10f, RotateMode.Fast).SetLoops(-1).SetEase(Ease.Linear).SetSpeedBased();
+            rays.transform.DORotate(new Vector3(0f, 0f, -360f), 10f, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear).SetSpeedBased();
             LoadPlayersCardData(PlayersDataIndex);
             LoadBallsCardData(BallsDataIndex);
         }
@@ -320,8 +320,8 @@ namespace CrossbarChallenge
                     if (ballData.New) BallConfirmNew.SetActive(true); // set new tag
                     else BallConfirmNew.SetActive(false);
                 }
-                else if (((ballData.Locked && PlayerPrefs.GetString(ballData.Unlocked, "") == "unlocked") && (PlayerPrefs.GetString(ballData.Owned, "") != "owned")) 
-                || (!ballData.Locked && (PlayerPrefs.GetString(ballData.Owned, "") != "owned") && ballData.name != "BallData1") && (PlayerPrefs.GetInt(GameData.CoinsGlobal, 0) >= ballData.Price)) // if not unlocked and owned, player has enough coins and isnt the default character -> player can buy it
+                else if ((((ballData.Locked && PlayerPrefs.GetString(ballData.Unlocked, "") == "unlocked") && (PlayerPrefs.GetString(ballData.Owned, "") != "owned")) 
+                || (!ballData.Locked && (PlayerPrefs.GetString(ballData.Owned, "") != "owned") && ballData.name != "BallData1")) && (PlayerPrefs.GetInt(GameData.CoinsGlobal, 0) >= ballData.Price)) // if not unlocked and owned, player has enough coins and isnt the default character -> player can buy it
                 {
                     GlobalContext.SignalManager.Invoke<PlaySound>("ui1");
                     BallConfirmDialog.SetActive(true);
@@ -382,8 +382,8 @@ namespace CrossbarChallenge
                     if (playerData.New) ConfirmNew.SetActive(true); // set new tag
                     else ConfirmNew.SetActive(false);
                 }
-                else if (((playerData.Locked && PlayerPrefs.GetString(playerData.Unlocked, "") == "unlocked") && (PlayerPrefs.GetString(playerData.Owned, "") != "owned")) 
-                || (!playerData.Locked && (PlayerPrefs.GetString(playerData.Owned, "") != "owned") && playerData.Name != "NORM") && (PlayerPrefs.GetInt(GameData.CoinsGlobal, 0) >= playerData.Price)) // if not unlocked and owned, player has enough coins and isnt the default character -> player can buy it
+                else if ((((playerData.Locked && PlayerPrefs.GetString(playerData.Unlocked, "") == "unlocked") && (PlayerPrefs.GetString(playerData.Owned, "") != "owned")) 
+                || (!playerData.Locked && (PlayerPrefs.GetString(playerData.Owned, "") != "owned") && playerData.Name != "NORM")) && (PlayerPrefs.GetInt(GameData.CoinsGlobal, 0) >= playerData.Price)) // if not unlocked and owned, player has enough coins and isnt the default character -> player can buy it
                 {
                     GlobalContext.SignalManager.Invoke<PlaySound>("ui1");
                     PlayerConfirmDialog.SetActive(true);

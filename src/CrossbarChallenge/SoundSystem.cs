@@ -78,9 +78,6 @@ namespace CrossbarChallenge
 		}
 		
 		public void ToggleSound(){
-			// Played directly rather than through OnPlaySound, so the click sounds whatever the
-			// sound setting is.
-			sfx.PlayOneShot(ui1);
 			if(PlayerPrefs.GetString(GameData.Sound, "on") == "on"){
 				SoundToggle.gameObject.GetComponent<Image>().sprite = soundOff;
 				PlayerPrefs.SetString(GameData.Sound, "off");
@@ -89,6 +86,9 @@ namespace CrossbarChallenge
 				SoundToggle.gameObject.GetComponent<Image>().sprite = soundOn;
 				PlayerPrefs.SetString(GameData.Sound, "on");
 			}
+			// Played directly rather than through OnPlaySound, and after the Stop above, so the
+			// click sounds whatever the sound setting is.
+			sfx.PlayOneShot(ui1);
 			
 		}
 		

@@ -99,11 +99,15 @@ namespace CrossbarChallenge
                 {
                     foreach ( var touch in Input.touches )
                     {
-                        // A touch that is cancelled rather than ended keeps its id here, so no new
-                        // gesture starts.
                         if ( touch.fingerId == touchFingerId && touch.phase == TouchPhase.Ended )
                         {
                             OnPointerUp( touch.position );
+                            touchFingerId = -1;
+                            break;
+                        }
+                        // A cancelled touch ends the gesture without a tap or swipe.
+                        if ( touch.fingerId == touchFingerId && touch.phase == TouchPhase.Canceled )
+                        {
                             touchFingerId = -1;
                             break;
                         }

@@ -31,6 +31,7 @@ public class TutorialPlayerController : MonoBehaviour
     private Vector3 startBallScale;
 
     private float aspectRatio;
+    private float speedDivisor;
     private float pixelWidth;
     private float pixelHeight;
     private SkeletonAnimation skeletonAnimation;
@@ -150,11 +151,11 @@ public class TutorialPlayerController : MonoBehaviour
         // The longest usable swipe is the horizontal pixel distance from the ball's screen point
         // to the screen centre.
         MaxSwipeLength = centerScreen - screenPoint.x;
-        MaxSpeed = 21f;
-        // On portrait screens, where aspect is below 1, MaxSpeed is scaled down by the aspect. At
+        speedDivisor = 21f;
+        // On portrait screens, where aspect is below 1, the divisor is scaled down by the aspect. At
         // aspect 0.5 it drops from 21 to 10.5.
         if(MainCamera.aspect < 1f) {
-            MaxSpeed *= MainCamera.aspect;
+            speedDivisor *= MainCamera.aspect;
         }
         
         
@@ -209,10 +210,10 @@ public class TutorialPlayerController : MonoBehaviour
         if(time > MinDuration && swipe.x > 0 && isActiveBallInPosition) {
            
             float speed = Mathf.Min(swipe.magnitude, MaxSwipeLength);
-            speed = Mathf.Min(speed / MaxSpeed / time, MaxSpeed);
+            speed = Mathf.Min(speed / speedDivisor / time, MaxSpeed);
             speed *= 1.2f;
-            // The swipe is capped at MaxSwipeLength, divided by MaxSpeed and the swipe time, then
-            // capped at MaxSpeed and raised by 20%. With MaxSpeed 21, a 210 px swipe over 0.5 s
+            // The swipe is capped at MaxSwipeLength, divided by speedDivisor and the swipe time, then
+            // capped at MaxSpeed and raised by 20%. With the divisor 21, a 210 px swipe over 0.5 s
             // gives 210/21/0.5 = 20, which becomes 24.
             Debug.Log("speed:" + speed+" swipe.x="+swipe.x + " swipe.y=" + swipe.y);
             

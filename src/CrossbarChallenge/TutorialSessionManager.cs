@@ -313,18 +313,18 @@ namespace CrossbarChallenge
 		private void OnBackButtonClicked()
 		{
 			GlobalContext.SignalManager.Invoke<PlaySound>("ui2");
+			// With the info dialog open, Back only closes the dialog and stays in the tutorial.
+			if (InfoDialog.activeSelf)
+			{
+				OnInfoButtonClicked();
+				return;
+			}
 			// The first time the main menu is reached, its music loop is started and the flag is
 			// stored so this happens only once.
 			if (PlayerPrefs.GetString(GameData.FirstMainmenuEntry, "yes") == "yes")
 			{
 				PlayerPrefs.SetString(GameData.FirstMainmenuEntry, "no");
 				GlobalContext.SignalManager.Invoke<PlayLoop>("music");
-			}
-			// With the info dialog open, Back only closes the dialog and stays in the tutorial.
-			if (InfoDialog.activeSelf)
-			{
-				OnInfoButtonClicked();
-				return;
 			}
 			Scrim.GetComponent<Image>().color = Color.white;
 			Scrim.DOFade(1f, 0.3f);

@@ -200,6 +200,9 @@ namespace CrossbarChallenge
 			if (myLoadedAssetBundle == null)
 			{
 				Debug.Log ("Failed to load AssetBundle!");
+				// Back to the map as when play ends: the scrim clears and Play is enabled again.
+				GlobalContext.SignalManager.Invoke<StartMenus> ();
+				SceneManager.SetActiveScene (SceneManager.GetSceneByName ("GameMenus"));
 				yield break;
 			}
 
@@ -241,7 +244,7 @@ namespace CrossbarChallenge
 			// successor, so the loop stops before it. Pins are never hidden here.
 			for (int i = 0; i < Locations.Length - 1; i++)
 			{
-				if (Locations [i].Pin != null)
+				if (Locations [i + 1].Pin != null)
 					if (PlayerPrefs.GetString (Locations [i].UnlockFlag, string.Empty) == "done")
 					{
 						Locations [i + 1].Pin.gameObject.SetActive (true);
