@@ -354,7 +354,7 @@ namespace CrossbarChallenge
 				RectTransform rt = instantiatedFan.transform as RectTransform;
 				var sizeModifier = 300-(fanListTotal*10f);
 				rt.sizeDelta = new Vector2(sizeModifier, sizeModifier);
-				(instantiatedFan.transform as RectTransform).anchoredPosition = new Vector2(xVal, 0f);
+				rt.anchoredPosition = new Vector2(xVal, 0f);
 				xOffsets.RemoveAt(0);
 			}
 		}
@@ -408,7 +408,7 @@ namespace CrossbarChallenge
 			int tweenCoinAmount = coinAmount;
 			coinAmount += coinPlusAmount;
 			// Count-up time is capped at 1.5 s.
-			float duration = Mathf.Min((float)coinPlusAmount / 10f, 1.5f);
+			float duration = Mathf.Min(coinPlusAmount / 10f, 1.5f);
 			DOTween.To(() => tweenCoinAmount, x => {
 				tweenCoinAmount = x;
 				CoinAmountLabel.text = tweenCoinAmount.ToString();
@@ -424,7 +424,7 @@ namespace CrossbarChallenge
 				FanPlusLabel.DOFade(0, 0.2f).SetDelay(0.1f).SetEase(Ease.InCubic);
 				int tweenFanAmount = fanAmount;
 				fanAmount += fanPlusAmount;
-				duration = Mathf.Min((float)fanPlusAmount / 10f, 1.5f);
+				duration = Mathf.Min(fanPlusAmount / 10f, 1.5f);
 				DOTween.To(() => tweenFanAmount, x => {
 					tweenFanAmount = x;
 					FanAmountLabel.text = tweenFanAmount.ToString();
@@ -569,7 +569,7 @@ namespace CrossbarChallenge
 				CoinPlusLabel.DOFade(0, 0.2f).SetDelay(0.1f).SetEase(Ease.InCubic);
 				int tweenCoinAmount = coinAmount;
 				coinAmount += coinPlusAmount;
-				float duration = Mathf.Min((float)coinPlusAmount / 10f, 1.5f);
+				float duration = Mathf.Min(coinPlusAmount / 10f, 1.5f);
 				DOTween.To(() => tweenCoinAmount, x => 
 					{
 						tweenCoinAmount = x;
@@ -586,7 +586,7 @@ namespace CrossbarChallenge
 					FanPlusLabel.DOFade(0, 0.2f).SetDelay(0.1f).SetEase(Ease.InCubic);
 					int tweenFanAmount = fanAmount;
 					fanAmount += fanPlusAmount;
-					duration = Mathf.Min((float)fanPlusAmount / 10f, 1.5f);
+					duration = Mathf.Min(fanPlusAmount / 10f, 1.5f);
 					DOTween.To(() => tweenFanAmount, x => 
 						{
 							tweenFanAmount = x;
@@ -640,7 +640,7 @@ namespace CrossbarChallenge
 				CoinPlusLabel.DOFade(0, 0.2f).SetDelay(0.1f).SetEase(Ease.InCubic);
 				int tweenCoinAmount = coinAmount;
 				coinAmount += coinPlusAmount;
-				float duration = Mathf.Min((float)coinPlusAmount / 10f, 1.5f);
+				float duration = Mathf.Min(coinPlusAmount / 10f, 1.5f);
 				DOTween.To(() => tweenCoinAmount, x => {
 					tweenCoinAmount = x;
 					CoinAmountLabel.text = tweenCoinAmount.ToString();
@@ -655,7 +655,7 @@ namespace CrossbarChallenge
 					FanPlusLabel.DOFade(0, 0.2f).SetDelay(0.1f).SetEase(Ease.InCubic);
 					int tweenFanAmount = fanAmount;
 					fanAmount += fanPlusAmount;
-					duration = Mathf.Min((float)fanPlusAmount / 10f, 1.5f);
+					duration = Mathf.Min(fanPlusAmount / 10f, 1.5f);
 					DOTween.To(() => tweenFanAmount, x => 
 						{
 							tweenFanAmount = x;
@@ -766,7 +766,7 @@ namespace CrossbarChallenge
 					CoinPlusLabel.DOFade(0, 0.2f).SetDelay(0.1f).SetEase(Ease.InCubic);
 					int tweenCoinAmount = coinAmount;
 					coinAmount += coinPlusAmount;
-					float duration = Mathf.Min((float)coinPlusAmount / 10f, 1.5f);
+					float duration = Mathf.Min(coinPlusAmount / 10f, 1.5f);
 					DOTween.To(() => tweenCoinAmount, x => {
 						tweenCoinAmount = x;
 						CoinAmountLabel.text = tweenCoinAmount.ToString();
@@ -781,7 +781,7 @@ namespace CrossbarChallenge
 						FanPlusLabel.DOFade(0, 0.2f).SetDelay(0.1f).SetEase(Ease.InCubic);
 						int tweenFanAmount = fanAmount;
 						fanAmount += fanPlusAmount;
-						duration = Mathf.Min((float)fanPlusAmount / 10f, 1.5f);
+						duration = Mathf.Min(fanPlusAmount / 10f, 1.5f);
 						DOTween.To(() => tweenFanAmount, x => 
 							{
 								tweenFanAmount = x;

@@ -82,16 +82,16 @@ namespace CrossbarChallenge
                     // only a price of 0 or less shows as affordable.
                     if (PlayerPrefs.GetInt(GameData.CoinsGlobal, 0) >= playerData.Price)
                     {
-                        Price.color = new Color32((byte)60, (byte)16, (byte)0, (byte)255);
+                        Price.color = new Color32(60, 16, 0, 255);
                     }
                     else
                     {
-                        Price.color = new Color32((byte)109, (byte)109, (byte)109, (byte)255);
+                        Price.color = new Color32(109, 109, 109, 255);
                     }
 
                     // Full opacity is reset here because a card may have been drawn
                     // semi-transparent for a locked player before.
-                    Player.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                    Player.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
                     Name.gameObject.SetActive(true);
                     Name.text = playerData.Name;
                     Description.gameObject.SetActive(true);
@@ -137,7 +137,7 @@ namespace CrossbarChallenge
                     Player.sprite = playerData.Player;
                     Coming.gameObject.SetActive(false);
                     Price.gameObject.SetActive(false);
-                    Player.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                    Player.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
                     Name.gameObject.SetActive(true);
                     Name.text = playerData.Name;
                     Description.gameObject.SetActive(true);
@@ -190,14 +190,14 @@ namespace CrossbarChallenge
                     Price.text = string.Empty + playerData.Price;
                     if (PlayerPrefs.GetInt(GameData.CoinsGlobal, 0) >= playerData.Price)
                     {
-                        Price.color = new Color32((byte)60, (byte)16, (byte)0, (byte)255);
+                        Price.color = new Color32(60, 16, 0, 255);
                     }
                     else
                     {
-                        Price.color = new Color32((byte)109, (byte)109, (byte)109, (byte)255);
+                        Price.color = new Color32(109, 109, 109, 255);
                     }
 
-                    Player.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                    Player.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
                     Name.gameObject.SetActive(true);
                     Name.text = playerData.Name;
                     Description.gameObject.SetActive(true);
@@ -238,7 +238,7 @@ namespace CrossbarChallenge
                     Price.gameObject.SetActive(false);
                     // 128 of 255 is about half opacity, the only visual hint besides the lock
                     // icon.
-                    Player.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)128);
+                    Player.GetComponent<Image>().color = new Color32(255, 255, 255, 128);
                     Name.gameObject.SetActive(true);
                     Name.text = playerData.Name;
                     Description.gameObject.SetActive(true);
@@ -279,10 +279,10 @@ namespace CrossbarChallenge
                 Player.sprite = playerData.Player;
                 Coming.gameObject.SetActive(true);
                 Price.gameObject.SetActive(true);
-                Price.color = new Color32((byte)60, (byte)16, (byte)0, (byte)255);
+                Price.color = new Color32(60, 16, 0, 255);
                 Price.text = "SOON";
                 // Near-black tint shows only a silhouette of the player.
-                Player.GetComponent<Image>().color = new Color32((byte)9, (byte)9, (byte)9, (byte)255);
+                Player.GetComponent<Image>().color = new Color32(9, 9, 9, 255);
                 Name.gameObject.SetActive(false);
                 Multiplier.gameObject.SetActive(false);
                 Description.gameObject.SetActive(false);

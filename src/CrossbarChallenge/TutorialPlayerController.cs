@@ -102,7 +102,7 @@ public class TutorialPlayerController : MonoBehaviour
     }
 
     public void ActivateBall(float delay) {
-        ActiveBall = (Instantiate(Ball, Ball.transform.position, Quaternion.identity) as TutorialBallController).GetComponent<TutorialBallController>();
+        ActiveBall = Instantiate(Ball, Ball.transform.position, Quaternion.identity).GetComponent<TutorialBallController>();
         ActiveBall.transform.SetParent(Ball.transform.parent);
         ActiveBall.transform.localScale = startBallScale;
         ActiveBall.transform.localPosition = startBallPosition;

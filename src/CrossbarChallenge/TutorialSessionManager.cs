@@ -520,7 +520,7 @@ namespace CrossbarChallenge
 						coinAmount += coinPlusAmount;
 						// The count-up lasts one tenth of a second per unit, capped at 1.5 s: 8
 						// coins take 0.8 s, and 20 or more take 1.5 s.
-						float num = Mathf.Min((float)coinPlusAmount / 10f, 1.5f);
+						float num = Mathf.Min(coinPlusAmount / 10f, 1.5f);
 						DOTween.To(() => coinAmt, delegate(int x)
 						{
 							coinAmt = x;
@@ -535,7 +535,7 @@ namespace CrossbarChallenge
 							FanPlusLabel.DOFade(0f, 0.2f).SetDelay(0.1f).SetEase(Ease.InBack);
 							int fanAmt = fanAmount;
 							fanAmount += fanPlusAmount;
-							num = Mathf.Min((float)fanPlusAmount / 10f, 1.5f);
+							num = Mathf.Min(fanPlusAmount / 10f, 1.5f);
 							DOTween.To(() => fanAmt, delegate(int x)
 							{
 								fanAmt = x;
