@@ -32,7 +32,7 @@ namespace CrossbarChallenge
         {
             // Random.Range with ints excludes the max, so the index stays within 0..Length-1; an
             // empty array would throw here.
-            image.sprite = exclamations[(UnityEngine.Random.Range(0, this.exclamations.Length))];
+            image.sprite = exclamations[UnityEngine.Random.Range(0, exclamations.Length)];
             // Stops the last hit's tweens and resets the start to x=140 so a second hit
             // mid-animation restarts the slide instead of continuing from wherever it was.
             image.DOKill();
@@ -50,7 +50,7 @@ namespace CrossbarChallenge
         [ListenTo(typeof(TutorialBallHitCrossbarSignal), ListenerType.Every)]
         public void OnBallHitCrossbarSignal(TutorialBallController ball)
         {
-            image.sprite = exclamations[(UnityEngine.Random.Range(0, this.exclamations.Length))];
+            image.sprite = exclamations[UnityEngine.Random.Range(0, exclamations.Length)];
             image.DOKill();
             image.rectTransform.DOKill();
             image.rectTransform.anchoredPosition = new Vector2(140, image.rectTransform.anchoredPosition.y);
@@ -64,7 +64,7 @@ namespace CrossbarChallenge
         [ListenTo(typeof(CupBallHitCrossbarSignal), ListenerType.Every)]
         public void OnBallHitCrossbarSignal(CupBallController ball)
         {
-            image.sprite = exclamations[(UnityEngine.Random.Range(0, this.exclamations.Length))];
+            image.sprite = exclamations[UnityEngine.Random.Range(0, exclamations.Length)];
             image.DOKill();
             image.rectTransform.DOKill();
             image.rectTransform.anchoredPosition = new Vector2(140, image.rectTransform.anchoredPosition.y);

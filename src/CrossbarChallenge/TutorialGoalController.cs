@@ -4,7 +4,6 @@ using Spine.Unity;
 using SimpleSignals;
 using DG.Tweening;
 
-using Spine.Unity;
 using UnityEngine.UI;
 
 
@@ -43,8 +42,8 @@ public class TutorialGoalController : MonoBehaviour
         // The collapse, rebuild and scale-up only run outside the scene named "Tutorial".
         if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Tutorial") {
             skeletonAnimation.state.SetAnimation(0, "collapse", false);
-            var entry2 = skeletonAnimation.state.AddAnimation(0, "build", false, 0f);
-            var entry3 = skeletonAnimation.state.AddAnimation(0, "still", true, 0f);
+            skeletonAnimation.state.AddAnimation(0, "build", false, 0f);
+            skeletonAnimation.state.AddAnimation(0, "still", true, 0f);
             skeletonAnimation.timeScale = 4.5f;
 
             // The goal is scaled to between 100 and 130 times unit scale.

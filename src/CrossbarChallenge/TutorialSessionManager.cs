@@ -101,7 +101,7 @@ namespace CrossbarChallenge
 			ReporterBG.onClick.RemoveAllListeners();
 			ReporterBG.onClick.AddListener(Instruct);
 			// The scrim starts out letting touches through; only its alpha is animated later.
-			Scrim.blocksRaycasts = (Scrim.interactable = false);
+			Scrim.blocksRaycasts = Scrim.interactable = false;
 		}
 
 		private void resetTutorial()
@@ -480,7 +480,7 @@ namespace CrossbarChallenge
 			}
 			// Only the ball this manager is tracking may pay out or reset the streak; a stale ball
 			// is ignored.
-			if (!(ball != currentBall))
+			if (ball == currentBall)
 			{
 				DefaultBallParticles.Stop();
 				// A hit keeps the pending reward; the payout only happens when a shot misses.
@@ -639,7 +639,7 @@ namespace CrossbarChallenge
 			}
 			// Multiplier steps 1, 2, 4, 6, 8, 10 and then stays at 10; the value used for this hit
 			// is the one before the step, so the third hit adds 4 × the shot factor.
-			coinMultiplier += ((coinMultiplier == 1) ? 1 : 2);
+			coinMultiplier += (coinMultiplier == 1 ? 1 : 2);
 			coinMultiplier = Mathf.Min(coinMultiplier, 10);
 		}
 	}

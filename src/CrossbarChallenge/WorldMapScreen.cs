@@ -98,15 +98,14 @@ namespace CrossbarChallenge
 		private void OnPlayClicked ()
 		{
 			GlobalContext.SignalManager.Invoke<PlaySound> ("ui3");
-			LocationPin currentLocation = CurrentLocation;
 			// A location with no bundle name does nothing on Play.
-			if (!String.IsNullOrEmpty (currentLocation.AssetBundleName))
+			if (!String.IsNullOrEmpty (CurrentLocation.AssetBundleName))
 			{
 				// Blocking taps and disabling Play stop a second load from starting. OnStartMenus
 				// undoes both.
 				Scrim.blocksRaycasts = Scrim.interactable = true;
 				PlayButton.enabled = false;
-				LoadLevelAssetBundle (currentLocation.AssetBundleName);
+				LoadLevelAssetBundle (CurrentLocation.AssetBundleName);
 
 				PlayButton.DOKill ();
 				// Resetting scale after DOKill makes every punch start from full size.
