@@ -8,7 +8,7 @@ namespace CrossbarChallenge
         public Sprite[] cloudImages;
         public Vector2 target;
         private Image image;
-        private RectTransform transform;
+        private RectTransform rectTransform;
         private float speed = 10;
 
         void Start()
@@ -17,10 +17,10 @@ namespace CrossbarChallenge
             // Integer Random.Range excludes the max, so only the first two sprites are picked;
             // cloudImages needs at least two.
             image.sprite = cloudImages[Random.Range(0, 2)];
-            transform = gameObject.GetComponent<RectTransform>();
-            transform.sizeDelta = new Vector2(Random.Range(500f, 1000f), Random.Range(90f, 180f));
+            rectTransform = gameObject.GetComponent<RectTransform>();
+            rectTransform.sizeDelta = new Vector2(Random.Range(500f, 1000f), Random.Range(90f, 180f));
             // Y bounds are given high-first; the result still lies between 350 and 620.
-            transform.anchoredPosition = new Vector2(Random.Range(-1300f, 1300f), Random.Range(620f, 350f));
+            rectTransform.anchoredPosition = new Vector2(Random.Range(-1300f, 1300f), Random.Range(620f, 350f));
             speed = Random.Range(12f, 7f);
         }
 
@@ -29,11 +29,11 @@ namespace CrossbarChallenge
             float step = speed * Time.deltaTime;
 
             // Moves on x only, keeping y; e.g. speed 10 at 0.02 s per frame advances 0.2.
-            transform.anchoredPosition = Vector2.MoveTowards(transform.anchoredPosition,
-                new Vector2(target.x, transform.anchoredPosition.y), step);
+            rectTransform.anchoredPosition = Vector2.MoveTowards(rectTransform.anchoredPosition,
+                new Vector2(target.x, rectTransform.anchoredPosition.y), step);
 
             // Reaching target.x respawns the cloud at x 1800, so target.x must lie left of it.
-            if (transform.anchoredPosition.x <= target.x)
+            if (rectTransform.anchoredPosition.x <= target.x)
             {
                 RebuildCloud();
             }
@@ -42,8 +42,8 @@ namespace CrossbarChallenge
         void RebuildCloud()
         {
             image.sprite = cloudImages[Random.Range(0, 2)];
-            transform.sizeDelta = new Vector2(Random.Range(500f, 1000f), Random.Range(90f, 180f));
-            transform.anchoredPosition = new Vector2(1800, Random.Range(620f, 350f));
+            rectTransform.sizeDelta = new Vector2(Random.Range(500f, 1000f), Random.Range(90f, 180f));
+            rectTransform.anchoredPosition = new Vector2(1800, Random.Range(620f, 350f));
             speed = Random.Range(15f, 8f);
         }
 
@@ -53,8 +53,8 @@ namespace CrossbarChallenge
         public void ResetCloud()
         {
             image.sprite = cloudImages[Random.Range(0, 2)];
-            transform.sizeDelta = new Vector2(Random.Range(500f, 1000f), Random.Range(90f, 180f));
-            transform.anchoredPosition = new Vector2(Random.Range(-1300f, 1300f), Random.Range(620f, 350f));
+            rectTransform.sizeDelta = new Vector2(Random.Range(500f, 1000f), Random.Range(90f, 180f));
+            rectTransform.anchoredPosition = new Vector2(Random.Range(-1300f, 1300f), Random.Range(620f, 350f));
             speed = Random.Range(15f, 8f);
         }
 

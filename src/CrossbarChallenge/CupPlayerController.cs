@@ -115,10 +115,10 @@ namespace CrossbarChallenge
             ActiveBall.gameObject.SetActive(true);
             ActiveBall.UpdateSkin();
             // The spin is 720 to 990 degrees: two full turns plus a random 0 to 270.
-            var rng = UnityEngine.Random.value;
-            rng *= 270f;
+            var spin = UnityEngine.Random.value;
+            spin *= 270f;
             ActiveBall.transform
-                .DORotate(new Vector3(0f, 0f, -(720f + rng)), 0.5f, RotateMode.FastBeyond360)
+                .DORotate(new Vector3(0f, 0f, -(720f + spin)), 0.5f, RotateMode.FastBeyond360)
                 .SetEase(Ease.OutCubic)
                 .SetDelay(delay + .2f);
             ActiveBall.transform.DOLocalMoveX(-1450, 0.5f)

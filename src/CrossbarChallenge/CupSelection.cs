@@ -53,8 +53,8 @@ namespace CrossbarChallenge
             Scrim.blocksRaycasts = Scrim.interactable = true;
             LoadLevelAssetBundle(CupDataToLoad, index);
             Scrim.DOFade(1, 0.3f);
-            Scene cupScene2 = SceneManager.GetSceneByName("Cup");
-            SceneManager.SetActiveScene(cupScene2);
+            Scene cupScene = SceneManager.GetSceneByName("Cup");
+            SceneManager.SetActiveScene(cupScene);
         }        
 
         private void OnBackButtonClicked()
@@ -62,8 +62,8 @@ namespace CrossbarChallenge
             GlobalContext.SignalManager.Invoke<PlaySound>("ui2");
             cupCamera.enabled = false;
             cupCanvas.gameObject.SetActive(false);
-            Scene mScene2 = SceneManager.GetSceneByName("MainMenu");
-            SceneManager.SetActiveScene(mScene2);
+            Scene mainMenuScene = SceneManager.GetSceneByName("MainMenu");
+            SceneManager.SetActiveScene(mainMenuScene);
             GlobalContext.SignalManager.Invoke<StartMainMenu>(this);
         }
 

@@ -169,8 +169,8 @@ namespace CrossbarChallenge
             GlobalContext.SignalManager.Invoke<PlayLoop>("music");
             GameplayCamera.enabled = false;
             GamePlayCanvas.SetActive(false);
-            Scene currentSceneFN = SceneManager.GetSceneByName("CupSelection");
-            SceneManager.SetActiveScene(currentSceneFN);
+            Scene cupSelectionScene = SceneManager.GetSceneByName("CupSelection");
+            SceneManager.SetActiveScene(cupSelectionScene);
             GlobalContext.SignalManager.Invoke<StartCupSelection>(this);
             // Stops the countdown and stats loops and a delayed exit still pending, so it cannot
             // fire in the next round.

@@ -1249,8 +1249,8 @@ namespace CrossbarChallenge
 		{
 			// Random.Range with int arguments excludes the upper bound, so this gives 0..19 and a
 			// chance of 1 in 20.
-			int ss = Random.Range(0,20);
-			if(ss == 0 && bonusShots <= 0)
+			int roll = Random.Range(0,20);
+			if(roll == 0 && bonusShots <= 0)
 			{
 				// One more than the 3 shots named in the reporter messages, since the miss that
 				// starts the event uses one up; bonusShotsMultiplier 5 matches the "5 times".

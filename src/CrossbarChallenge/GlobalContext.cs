@@ -83,9 +83,9 @@ namespace CrossbarChallenge
 
             if (instanceList != null && instanceList.Count > 0)
             {
-                foreach (var net in instanceList)
+                foreach (var instance in instanceList)
                 {
-                    SimpleSignals.SignalManager.BindSignals(SignalManager, net);
+                    SimpleSignals.SignalManager.BindSignals(SignalManager, instance);
                 }
                 // The queue is cleared so no component is bound twice.
                 instanceList.Clear();

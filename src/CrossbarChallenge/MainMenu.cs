@@ -420,9 +420,9 @@ namespace CrossbarChallenge
         /// </summary>
         public void calculateReward()
         {
-            int isCoins = Random.Range(0, 100);
+            int roll = Random.Range(0, 100);
 
-            if (isCoins >= 00 && isCoins < 87)
+            if (roll >= 0 && roll < 87)
             {
 
                 rewardBall.gameObject.SetActive(false);
@@ -442,7 +442,7 @@ namespace CrossbarChallenge
 
 
             }
-            else if (isCoins >= 87 && isCoins < 97)
+            else if (roll >= 87 && roll < 97)
             {
                 rewardBall.gameObject.SetActive(true);
                 rewardPlayer.gameObject.SetActive(false);
@@ -467,7 +467,7 @@ namespace CrossbarChallenge
                 }
 
             }
-            else if (isCoins >= 97 && isCoins <= 100)
+            else if (roll >= 97 && roll <= 100)
             {
                 rewardBall.gameObject.SetActive(false);
                 rewardPlayer.gameObject.SetActive(true);

@@ -47,8 +47,8 @@ public class TutorialGoalController : MonoBehaviour
             skeletonAnimation.timeScale = 4.5f;
 
             // The goal is scaled to between 100 and 130 times unit scale.
-            float offset = 100f + UnityEngine.Random.Range(0f, 30f);
-            transform.DOScale(Vector3.one * offset, 0.3f).SetDelay(0.2f);
+            float goalScale = 100f + UnityEngine.Random.Range(0f, 30f);
+            transform.DOScale(Vector3.one * goalScale, 0.3f).SetDelay(0.2f);
             GlobalContext.SignalManager.Invoke<GoalCollapse>(this);
         }
 }

@@ -348,8 +348,8 @@ namespace CrossbarChallenge
 			fanPlusAmount = 0;
 			GameplayCamera.enabled = false;
 			GamePlayCanvas.SetActive(false);
-			Scene sceneByName = SceneManager.GetSceneByName("MainMenu");
-			SceneManager.SetActiveScene(sceneByName);
+			Scene mainMenuScene = SceneManager.GetSceneByName("MainMenu");
+			SceneManager.SetActiveScene(mainMenuScene);
 			GlobalContext.SignalManager.Invoke<StartMainMenu>(this);
 		}
 
@@ -445,10 +445,10 @@ namespace CrossbarChallenge
 		}
 
 		[ListenTo(typeof(TutorialSwipeInputSignal), ListenerType.Every)]
-		public void OnSwipeInput(Vector2 swipevector, float swaptime)
+		public void OnSwipeInput(Vector2 swipeVector, float swipeTime)
 		{
 			// At step 13 only a swipe to the right lasting over 0.1 s counts as the airborne shot.
-			if (instructionIndex == 13 && swaptime > 0.1f && swipevector.x > 0f)
+			if (instructionIndex == 13 && swipeTime > 0.1f && swipeVector.x > 0f)
 			{
 				Instruct();
 			}
@@ -520,12 +520,12 @@ namespace CrossbarChallenge
 						coinAmount += coinPlusAmount;
 						// The count-up lasts one tenth of a second per unit, capped at 1.5 s: 8
 						// coins take 0.8 s, and 20 or more take 1.5 s.
-						float num = Mathf.Min(coinPlusAmount / 10f, 1.5f);
+						float duration = Mathf.Min(coinPlusAmount / 10f, 1.5f);
 						DOTween.To(() => coinAmt, delegate(int x)
 						{
 							coinAmt = x;
 							CoinAmountLabel.text = coinAmt.ToString();
-						}, coinAmount, num).SetDelay(0.2f);
+						}, coinAmount, duration).SetDelay(0.2f);
 						if (fanPlusAmount > 0)
 						{
 							FanPlusLabel.rectTransform.DOAnchorPosY(-220f, 0.4f).SetEase(Ease.InBack).OnComplete(delegate
@@ -535,12 +535,12 @@ namespace CrossbarChallenge
 							FanPlusLabel.DOFade(0f, 0.2f).SetDelay(0.1f).SetEase(Ease.InBack);
 							int fanAmt = fanAmount;
 							fanAmount += fanPlusAmount;
-							num = Mathf.Min(fanPlusAmount / 10f, 1.5f);
+							duration = Mathf.Min(fanPlusAmount / 10f, 1.5f);
 							DOTween.To(() => fanAmt, delegate(int x)
 							{
 								fanAmt = x;
 								FanAmountLabel.text = fanAmt.ToString();
-							}, fanAmount, num).SetDelay(0.2f);
+							}, fanAmount, duration).SetDelay(0.2f);
 						}
 					}
 					// After a miss the streak state goes back to its starting values: 1 coin
@@ -571,18 +571,18 @@ namespace CrossbarChallenge
 			PlayerPrefs.SetInt(GameData.TotalHit, PlayerPrefs.GetInt(GameData.TotalHit, 0) + 1);
 			// Shot factor: bicycle ×2, volley ×3, balloon ×4, and a balloon shot also multiplies
 			// with its kick type.
-			int num = 1;
+			int coinValue = 1;
 			if (ball.KickType.ToString() == "Bicycle")
 			{
-				num *= bicycleKickCoinMultiplier;
+				coinValue *= bicycleKickCoinMultiplier;
 			}
 			if (ball.KickType.ToString() == "Volley")
 			{
-				num *= volleyKickCoinMultiplier;
+				coinValue *= volleyKickCoinMultiplier;
 			}
 			if (ball.IsBalloonShot)
 			{
-				num *= balloonKickCoinMultiplier;
+				coinValue *= balloonKickCoinMultiplier;
 			}
 			streakCount++;
 			StreakLabel.text = streakCount.ToString();
@@ -621,7 +621,7 @@ namespace CrossbarChallenge
 				CoinMultiplierLabel.DOFade(1f, 0.2f).SetDelay(0.15f);
 				// Example: the first hit with a balloon bicycle kick gives 1 × 2 × 4 = 8 coins
 				// pending.
-				coinPlusAmount = coinMultiplier * num;
+				coinPlusAmount = coinMultiplier * coinValue;
 				CoinPlusLabel.text = "+" + coinPlusAmount;
 				CoinPlusLabel.rectTransform.DOAnchorPosY(-120f, 0f);
 				CoinPlusLabel.DOFade(1f, 0.3f).SetDelay(0.1f);
@@ -635,7 +635,7 @@ namespace CrossbarChallenge
 				{
 					coinPlusAmount = x;
 					CoinPlusLabel.text = "+" + coinPlusAmount;
-				}, coinPlusAmount + coinMultiplier * num, 0.3f).SetDelay(0.2f);
+				}, coinPlusAmount + coinMultiplier * coinValue, 0.3f).SetDelay(0.2f);
 			}
 			// Multiplier steps 1, 2, 4, 6, 8, 10 and then stays at 10; the value used for this hit
 			// is the one before the step, so the third hit adds 4 × the shot factor.

@@ -137,9 +137,9 @@ namespace CrossbarChallenge
 			GlobalContext.SignalManager.Invoke<PlaySound> ("ui2");
 			GameMenuCamera.enabled = false;
 			gameObject.GetComponent<Canvas> ().enabled = false;
-			Scene shopScene = SceneManager.GetSceneByName ("MainMenu");
+			Scene mainMenuScene = SceneManager.GetSceneByName ("MainMenu");
 
-			SceneManager.SetActiveScene (shopScene);
+			SceneManager.SetActiveScene (mainMenuScene);
 			GlobalContext.SignalManager.Invoke<StartMainMenu> (this);
 		}
 
@@ -208,9 +208,9 @@ namespace CrossbarChallenge
 			AssetBundleRequest assetLoadRequest = myLoadedAssetBundle.LoadAssetAsync<CountryData> ("CountryData");
 			yield return assetLoadRequest;
 
-			CountryData CountryData = assetLoadRequest.asset as CountryData;
-			Debug.Log (CountryData.BackgroundImage.name);
-			GlobalContext.SignalManager.Invoke<LoadCountryData> (CountryData);
+			CountryData countryData = assetLoadRequest.asset as CountryData;
+			Debug.Log (countryData.BackgroundImage.name);
+			GlobalContext.SignalManager.Invoke<LoadCountryData> (countryData);
 
 			// Unload(false) frees the bundle but keeps the CountryData already loaded from it.
 			myLoadedAssetBundle.Unload (false);
