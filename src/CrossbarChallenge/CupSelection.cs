@@ -68,7 +68,7 @@ namespace CrossbarChallenge
         }
 
         [ListenTo(typeof(StartCupSelection))]
-        public void OnStartMenus()
+        public void OnStartCupSelection()
         {
             cupCamera.enabled = true;
             cupCanvas.gameObject.SetActive(true);

@@ -354,7 +354,7 @@ namespace CrossbarChallenge
             PackOpening.StartPackOpening("Cup 4 Rewin");
         }
         [ListenTo(typeof(LoadCupData))]
-        public void OnLoadCountryData(CupData cupData, int index)
+        public void OnLoadCupData(CupData cupData, int index)
         {
             GlobalContext.SignalManager.Invoke<PlayLoop>("cupambience");
 
@@ -448,9 +448,9 @@ namespace CrossbarChallenge
         }
 
         [ListenTo(typeof(StartCupSession))]
-        public void OnStartGameSession()
+        public void OnStartCupSession()
         {
-            // The scrim starts opaque white; OnLoadCountryData fades it out.
+            // The scrim starts opaque white; OnLoadCupData fades it out.
             Scrim.GetComponent<Image>().color = Color.white;
             Scrim.alpha = 1f;
             GameplayCamera.enabled = true;

@@ -66,7 +66,7 @@ public class TutorialPlayerController : MonoBehaviour
     }
 
     [ListenTo(typeof(StartTutorial), ListenerType.Every)]
-    public void OnStartGameplay() {
+    public void OnStartTutorial() {
         RunWithBall(0.4f);
         ActivateBall(0.4f);
     }

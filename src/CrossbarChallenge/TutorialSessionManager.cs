@@ -411,7 +411,7 @@ namespace CrossbarChallenge
 		}
 
 		[ListenTo(typeof(StartTutorialSession), ListenerType.Every)]
-		public void OnStartGameSession()
+		public void OnStartTutorialSession()
 		{
 			resetTutorial();
 			GameplayCamera.enabled = true;
