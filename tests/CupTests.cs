@@ -321,7 +321,7 @@ namespace CrossbarChallenge.Tests
             Assert.Equal("unlocked", Pref(opening.playerReward1.Unlocked));
             Assert.True(opening.rewardPlayer.gameObject.activeSelf);
 
-            // A cup already won pays the re-win coins ("Cup 4 Rewin", gaps 2.11), not its item again.
+            // A cup already won pays the re-win coins ("Cup 4 Rewin"), not its item again.
             // Only CUP 4 stays playable once won (round 4: a streak of 4).
             SavedAt(4, 4, "Cup4AllDone", "done");
             Launch();
